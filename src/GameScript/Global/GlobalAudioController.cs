@@ -1,7 +1,6 @@
 using GameCode.Audio;
 using GameCode.Common;
 using GameCode.Flie;
-using UIFramework;
 using UnityEngine;
 using GameScript.Global;
 using System;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UIFramework;
 namespace GameScript.Global{
 
     public static class ScenseConst
@@ -57,6 +56,46 @@ namespace GameScript.Global{
 
         public const int SELECTION_OPEN_LOCK=17;
 
+
+    }
+
+
+    /// <summary>
+    /// 返回键控制：按设置它的场合命名的 GlobalESCController 代码
+    /// </summary>
+    public static class ESCControlType
+    {
+        public const int GAME_CONTROL=GlobalESCController.OPEN_QUIT_ALERT;
+
+        public const int ALERT_CONTROL=GlobalESCController.CLOSE_ALERT;
+
+        public const int MAIN_MENU_CONTROL=GlobalESCController.CLOSE_SELECTION_LEVEL;
+
+        public const int CLOSE_ALERT_CONTROL=GlobalESCController.CLOSE_QUIT_APP_ALERT;
+
+        public const int QUIT_LEVEL_ALERT_CONTROL=GlobalESCController.NO_QUIT_LEVEL;
+
+        public const int CONTROL_USE_UPDATE=GlobalESCController.BACK_MAIN_MENU;
+
+    }
+
+    public static class AlertType{
+
+        /// <summary>
+        /// 进入关卡的确认框，唯一为 ButtonToLevel 保留回调的弹窗
+        /// </summary>
+        public const int ToLevelAlert=GlobalAlertController.MAIN_MENU_ENERGY_ALERT;
+
+    }
+
+    /// <summary>
+    /// 声音开关，与 GameData.ON/OFF、OPEN/MUTE 相同
+    /// </summary>
+    public enum AudioSetting{
+
+        open=0,
+
+        close=1
 
     }
 

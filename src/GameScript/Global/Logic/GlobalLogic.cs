@@ -86,7 +86,7 @@ namespace GameScript.Global.Logic
         }
 
         // 播放全局音频
-        public void OnPlayAudio(int value, float delayTime)
+        public void OnPlayAudio(int value, float delayTime = 0)
         {
             OnPlayAudioCallBack.Invoke(value, delayTime);
         }

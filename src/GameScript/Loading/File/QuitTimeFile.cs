@@ -1,7 +1,6 @@
 using System;
 using GameCode.Flie;
 using UnityEngine;
-using UIFramework;
 using GameCode.Common;
 using GameScript.Main.Data;
 namespace GameScript.Loading.File{

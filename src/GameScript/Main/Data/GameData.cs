@@ -1,6 +1,5 @@
 using UnityEngine;
 using GameCode.Common;
-using Codeplex.Data;
 using GameScript.Main.Data;
 using GameScript.Loading.File;
 

@@ -9,7 +9,6 @@ using GameCode.FingerInput;
 using GameScript.Loading.File;
 using GameScript.Global.Logic;
 using GameScript.Main.Config;
-using GameScript.Selection.View;
 
 namespace GameScript.Main.GameEventControl
 {

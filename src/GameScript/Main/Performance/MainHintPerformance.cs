@@ -1,4 +1,3 @@
-using GameCode.Map;
 using static GameScript.Main.Map.GridManager;
 using UnityEngine;
 

@@ -1,6 +1,5 @@
 using GameCode;
 using GameCode.Common;
-using GameCode.Map;
 using GameScript.Global.Logic;
 using GameScript.Main.Data;
 using GameScript.Main.Map;

@@ -1,6 +1,4 @@
 using GameCode.Common;
-using GameCode.Common.CSV;
-using GameScript.Main.Common;
 using GameScript.Main.Map;
 using GameScript.Main.Player;
 using UnityEngine;

@@ -1,9 +1,7 @@
 using GameCode.Common;
-using GameScript.Main.Common;
-using GameScript.Main.Service;
 using GameScript.Main.Player;
 using GameScript.Main.Map;
-using GameScript.Main.Combat;
+using GameScript.Main.Data;
 using static GameScript.Main.Guide.GuideManager;
 
 namespace GameScript.Main.Guide.Lvs
@@ -25,6 +23,27 @@ namespace GameScript.Main.Guide.Lvs
         public GuideLv71 Lv71;
         public GuideLv81 Lv81;
         public GuideLv82 Lv82;
+
+        private void Awake()
+        {
+            GameMonoSingleton<GameEventControl.GameEventControl>.Instance.OnGameReadyGoOverCallBack += OnGameReadyGoOver;
+        }
+
+        private void OnDestroy()
+        {
+            if (GameMonoSingleton<GameEventControl.GameEventControl>.Instance != null)
+            {
+                GameMonoSingleton<GameEventControl.GameEventControl>.Instance.OnGameReadyGoOverCallBack -= OnGameReadyGoOver;
+            }
+        }
+
+        /// <summary>
+        /// ready go 结束后所有方块已可操作，再打开本关的引导，引导自己的锁定才能生效
+        /// </summary>
+        private void OnGameReadyGoOver()
+        {
+            OpenGuide("Lv" + (GameData.SelectionLevel + 1));
+        }
 
         /// <summary>
         /// Names must match the cases exactly, including case; an unknown or null name starts no
