@@ -1,7 +1,8 @@
 using System;
 using System.IO;
 using UnityEngine;
-using UnityEngine.SceneManagement;
+using GameCode.Scene;
+using GameScript.Main.Data;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
@@ -24,8 +25,14 @@ namespace GameTests
             }
             Engine.DataPath = data;
             Application.platform = platform;
+            // The game's static state outlives the engine: start it as a fresh process would.
+            GameData.SetIsGaming(false);
+            GameData.SetCurrentPageId(0);
+            GameData.SetSelectionLevel(0);
+            GameData.SetCurrentNeddOpenLockId(0);
+            GameData.SetOpenAlert(false);
             Scenes.Register();
-            SceneManager.LoadScene(0);
+            GameSceneManager.Load(0, 0);
             Engine.Step(Frame);
             return data;
         }
