@@ -220,16 +220,14 @@ namespace GameScript.Global.Performance
 
         /// <summary>
         /// Same close as OnCloseNoEnoughEnergy but without the click sound. Used after a rewarded
-        /// video.
+        /// video. The panel hides at once: the retry that follows loads a scene, which would drop a
+        /// pending timer and leave the panel open.
         /// </summary>
         private void OnCloseNoEnoughEnergyFinishVideo()
         {
             PlayVideoAlertAnim.Play("PlayVideoClose");
-            GameTimer.OpenOnce(0.2f, () =>
-            {
-                PlayVideoAlert.gameObject.SetActive(false);
-                GlobalESCController.Instance.SetOnEscControl(GlobalESCController.CLOSE_ALERT);
-            });
+            PlayVideoAlert.gameObject.SetActive(false);
+            GlobalESCController.Instance.SetOnEscControl(GlobalESCController.CLOSE_ALERT);
         }
 
         private void OnAddEnergy(int i)
