@@ -58,7 +58,6 @@ public static class Scenes
         Node("GlobalLogic", g).AddComponent<GlobalLogic>();
         Node("TGInterface", g).AddComponent<TGInterface>();
         Node("GameFPS", g).AddComponent<GameFPS>();
-        Node("GameFingerInput", g).AddComponent<GameFingerInput>();
         Node("QuitTimeFile", g).AddComponent<QuitTimeFile>();
         Node("AudioSettingFile", g).AddComponent<AudioSettingFile>();
         Node("CountDownTimeFile", g).AddComponent<CountDownTimeFile>();
@@ -157,6 +156,8 @@ public static class Scenes
 
     private static void BuildMainMenu()
     {
+        // Each scene has its own input: the handlers of its users go with it.
+        new GameObject("GameFingerInput").AddComponent<GameFingerInput>();
         new GameObject("MainMenuPlayerController").AddComponent<MainMenuPlayerController>();
         MainMenuSelectionButtonEvent buttons = new GameObject("MainMenuSelectionButtonEvent").AddComponent<MainMenuSelectionButtonEvent>();
         // After the button events: its Awake subscribes to them and may reopen the level panel at once.
@@ -234,7 +235,8 @@ public static class Scenes
         camera.orthographicSize = 9.6f;
 
         // Awake order: MainPerformance subscribes to GridManager and PlayerControl, GameUI and
-        // GuideLvsManager to GameEventControl, PlayerControl to the global GameFingerInput.
+        // GuideLvsManager to GameEventControl, PlayerControl and the guides to this scene's GameFingerInput.
+        new GameObject("GameFingerInput").AddComponent<GameFingerInput>();
         new GameObject("GridManager").AddComponent<GridManager>();
         new GameObject("PlayerControl").AddComponent<PlayerControl>();
         new GameObject("GameEventControl").AddComponent<GameEventControl>();

@@ -150,7 +150,7 @@ namespace GameCode.Util
                 // two lists come from the same unchanged dictionary, so they line up by index.
                 var values = new List<U>(src.Values);
                 var keys = new List<T>(src.Keys);
-                for (int i = 0; i < src.Count; i++)
+                for (int i = 0; i < keys.Count; i++)
                 {
                     if(act != null)
                     {

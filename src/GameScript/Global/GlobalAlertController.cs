@@ -131,9 +131,9 @@ namespace GameScript.Global{
                     MainMenuPlayerController.Instance.SetIsCanInput(true);
                 }else if (GameSceneManager.Current==ScenseConst.MAIN_GAME_SCENE)
                 {
-                    // In the game scene, the back key reopens the quit-level popup instead of
-                    // using a preset control type.
-                    GlobalESCController.Instance.OnEscControl=QuitLevelAlert;
+                    // In the game scene, the back key reopens the quit-level popup through
+                    // GameEventControl.BackToMainMenuAlert, which hands it the way back to the menu.
+                    GlobalESCController.Instance.SetOnEscControl(ESCControlType.CONTROL_USE_UPDATE);
                     PlayerControl.Instance.SetCanInput(true);
                 }
             });

@@ -81,7 +81,7 @@ namespace GameScript.Global
                 }
                 else
                 {
-                    GameData.SetGetEnergyTime(offsetSecond - leaveEnergyTime);
+                    GameData.SetGetEnergyTime(60 - (offsetSecond - leaveEnergyTime));
                 }
             }
             else

@@ -233,12 +233,12 @@ namespace GameScript.MainMenu
 
             if (GameData.Energy >= GameData.ConsumeEnergy)
             {
-                isToLeveling = true;
-                GameMonoSingleton<GlobalAlertController>.Instance.OnCloseAlertLoadScene();
                 // isLoading stops a second press from starting a second load, and the button must
                 // have finished its Open.
                 if (Items[levelId].IsOpen && !isLoading)
                 {
+                    isToLeveling = true;
+                    GameMonoSingleton<GlobalAlertController>.Instance.OnCloseAlertLoadScene();
                     isLoading = true;
                     GameData.SetSelectionLevel(levelId);
                     GameSceneManager.LoadAsync(1, 2);
