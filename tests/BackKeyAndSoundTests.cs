@@ -124,6 +124,23 @@ namespace GameTests
         }
 
         [Fact]
+        public void InLevel_AfterAnotherAlertCloses_BackAsksToQuit_YesGoesToLevelPanel()
+        {
+            OpenLevelPanel();
+            LevelTests.EnterLevel(3);
+            Harness.Find<GlobalLogic>().ButtonToPlayVideo();
+            Harness.Wait(0.5f);
+            Back();
+            Assert.False(Alerts.Root.gameObject.activeSelf);
+            Back();
+            Assert.True(Shown(GlobalAlertController.QUIT_LEVEL_ALERT));
+            Alerts.YesToMainMenu();
+            Harness.Wait(0.5f);
+            Assert.Equal(1, GameSceneManager.Current);
+            Assert.True(PanelOpen);
+        }
+
+        [Fact]
         public void AfterLossOrWin_BackGoesToMenu()
         {
             OpenLevelPanel();
@@ -157,6 +174,29 @@ namespace GameTests
             Assert.Equal(2, GameSceneManager.Current);
             Assert.Equal(0, GameData.SelectionLevel);
             Assert.False(Alerts.Root.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void StartWhileALevelUnlocks_DoesNothing_ThenEntersOnceOpen()
+        {
+            OpenLevelPanel();
+            LevelTests.EnterLevel(3);
+            LevelTests.Act("2,3,L");
+            LevelTests.Act("1,3,D");
+            Harness.Wait(2f);
+            Back();
+            Menu.ButtonDown(3);
+            Harness.Wait(0.3f);
+            Alerts.ButtonToLevel();
+            Harness.Wait(0.5f);
+            Assert.Equal(1, GameSceneManager.Current);
+            Assert.True(Shown(GlobalAlertController.MAIN_MENU_ENERGY_ALERT));
+
+            Harness.Wait(1.5f);
+            Alerts.ButtonToLevel();
+            Harness.Wait(0.5f);
+            Assert.Equal(2, GameSceneManager.Current);
+            Assert.Equal(3, GameData.SelectionLevel);
         }
 
         [Fact]

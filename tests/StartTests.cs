@@ -74,6 +74,14 @@ namespace GameTests
             Assert.Equal(13, GameData.Energy);
             Assert.Equal("013", Saved(data, "PlayerEnergy"));
             Assert.InRange(GameData.GetEnergyTime, 19, 20);
+            // 30 s left and 40 s away: a point, and the next one's minute has run for 10 s.
+            Write(data, "PlayerEnergy", "020");
+            Write(data, "CountDownTime", "30");
+            Write(data, "QuitTime", DateTime.Now.AddSeconds(-40).ToString("yyyy MM dd HH mm ss", CultureInfo.InvariantCulture).Split(' '));
+            Harness.Boot(data: data);
+            Harness.Wait(Harness.Frame);
+            Assert.Equal(21, GameData.Energy);
+            Assert.InRange(GameData.GetEnergyTime, 49, 50);
 
             Harness.Wait(1f);
             Assert.True(Playing("bg"));

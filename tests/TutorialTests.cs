@@ -1,4 +1,5 @@
 using System.Linq;
+using GameScript.Global;
 using GameScript.Main.Data;
 using GameScript.Main.GameEventControl;
 using GameScript.Main.Guide;
@@ -33,6 +34,26 @@ namespace GameTests
         {
             Harness.Boot();
             Harness.Wait(1f);
+            Follow(level, script);
+        }
+
+        /// <summary>Issue 12: a guide left half way keeps no handler on the next scene's input.</summary>
+        [Fact]
+        public void TutorialLeftEarly_MenuTapsAndTheTutorialAgainStillWork()
+        {
+            Harness.Boot();
+            Harness.Wait(1f);
+            LevelTests.EnterLevel(1);
+            Harness.Key(KeyCode.Escape);
+            Harness.Wait(0.5f);
+            Harness.Find<GlobalAlertController>().YesToMainMenu();
+            Harness.Wait(1f);
+            Harness.Click(540, 960);
+            Follow(1, "1C22 2,2,T 2S22 2,2,T 3U22 2,2,U 4U23 2,3,U");
+        }
+
+        static void Follow(int level, string script)
+        {
             LevelTests.EnterLevel(level);
             bool won = false;
             GameEventControl.Instance.OnGameWinCallBack += () => won = true;

@@ -55,9 +55,11 @@ namespace GameTests
             Assert.Equal(new[] { "x", "y" }, seen);
 
             seen.Clear();
-            Dictionary<string, int> d = new Dictionary<string, int> { { "a", 1 }, { "b", 2 } };
-            GameUtil.Collection.ForeachDictionary(d, (string k, int v) => seen.Add(k + v));
-            Assert.Equal(new[] { "a1", "b2" }, seen);
+            // The walk is over a copy: a callback that removes each key still sees every pair.
+            Dictionary<string, int> d = new Dictionary<string, int> { { "a", 1 }, { "b", 2 }, { "c", 3 } };
+            GameUtil.Collection.ForeachDictionary(d, (string k, int v) => { seen.Add(k + v); d.Remove(k); });
+            Assert.Equal(new[] { "a1", "b2", "c3" }, seen);
+            Assert.Empty(d);
         }
 
         [Fact]
