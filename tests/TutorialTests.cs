@@ -22,13 +22,12 @@ namespace GameTests
         [InlineData(4, "1L44 !3,4,L 4,4,L 2L34 3,4,L 2,4,D 2,3,D")]
         [InlineData(6, "1D26 !2,6,L 2,6,D 2D22 2,2,D 2,1,D")]
         [InlineData(7, "1R14 !2,4,R 1,4,R 2R24 2,4,R 4,4,U")]
-        [InlineData(16, "1U20 !2,0,R 2,0,U 2C21 !2,5,T 3C25 2,5,T 4C21 2,7,D")]
-        // Lv31's first hint gives way on any release: the refused swipe leaves the red in place but moves the hint on.
-        [InlineData(31, "1L11 !1,1,U 2C03 1,1,L 0,3,T 0,1,U")]
-        [InlineData(51, "1C24 !0,7,D 2,4,T 2C07 4,6,D 0,7,D")]
-        [InlineData(71, "1C04 !1,0,U 0,4,T 2C05 1,0,U 0,5,D 0,4,D")]
-        [InlineData(81, "1D22 !2,5,D 2,2,D 2D21 2,1,D 3D25 2,5,U")]
-        [InlineData(82, "1U24 !2,4,D 2,4,U 2U26 4,1,L 2,6,U")]
+        [InlineData(16, "1U20 !2,0,R 2,0,U 2C21 !2,1,T 3C25 2,5,T 4C21 !2,1,T 2,7,D")]
+        [InlineData(31, "1L11 1,1,L 2C03 0,3,T 0,1,U")]
+        [InlineData(51, "1C24 !0,7,D 2,4,T 2C07 !0,7,T 4,6,D 0,7,D")]
+        [InlineData(71, "1C04 !1,0,U 0,4,T 2C05 !0,5,T 1,0,U 0,5,D 0,4,D")]
+        [InlineData(81, "1D22 !2,5,D 2,2,D 2D21 2,1,D 3D25 2,5,D")]
+        [InlineData(82, "1U24 !2,4,D 2,4,U 2U26 2,6,U 4,1,L")]
         public void TutorialIsFollowedHintByHintToAWin(int level, string script)
         {
             Harness.Boot();
