@@ -107,10 +107,21 @@ internal static class Program
                 Input.SetMouse(to, false);
                 return go;
             case "key":
-                Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true));
+                KeyCode key;
+                // TryParse also takes numbers: only names of defined keys count.
+                if (Enum.TryParse(w[1], true, out key) && Enum.IsDefined(typeof(KeyCode), key))
+                {
+                    Input.PressKey(key);
+                }
+                else
+                {
+                    Console.WriteLine("unknown key: " + w[1]);
+                }
                 return true;
             case "call":
-                Call(w[1], w[2], w.Length > 3 ? (object)int.Parse(w[3], CultureInfo.InvariantCulture) : null);
+                int n;
+                object arg = w.Length < 4 ? null : int.TryParse(w[3], NumberStyles.Integer, CultureInfo.InvariantCulture, out n) ? n : (object)w[3];
+                Call(w[1], w[2], arg);
                 return true;
             case "show":
                 bool found = false;
@@ -136,7 +147,7 @@ internal static class Program
         }
     }
 
-    /// <summary>What a UI button does: the public method of the first active component whose type is named type.</summary>
+    /// <summary>What a UI button does: the public method of the first active component whose type is named type (arg: none, an int or a string).</summary>
     private static void Call(string type, string method, object arg)
     {
         foreach (MonoBehaviour mb in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>())
@@ -145,11 +156,11 @@ internal static class Program
             {
                 continue;
             }
-            Type[] types = arg == null ? Type.EmptyTypes : new[] { typeof(int) };
+            Type[] types = arg == null ? Type.EmptyTypes : new[] { arg.GetType() };
             MethodInfo mi = mb.GetType().GetMethod(method, BindingFlags.Public | BindingFlags.Instance, null, types, null);
             if (mi == null)
             {
-                Console.WriteLine("no method " + type + "." + method + (arg == null ? "()" : "(int)"));
+                Console.WriteLine("no method " + type + "." + method + (arg == null ? "()" : arg is int ? "(int)" : "(string)"));
                 return;
             }
             mi.Invoke(mb, BindingFlags.DoNotWrapExceptions, null, arg == null ? null : new[] { arg }, null);

@@ -178,6 +178,12 @@ public static class Scenes
         buttons.OtherAudioMuteImg = Img("On", sound.transform, 0, 0, 120, 120, "sound_on");
         Img("QuitButton", menu, 300, -700, 120, 120, "button_quit");
 
+        // 体力提示弹窗
+        MainMenuUIEnergyAlert energyAlert = Rect("EnergyAlert", canvas, 540, 960, 1080, 1920).gameObject.AddComponent<MainMenuUIEnergyAlert>();
+        Image energyAlertRoot = Img("Root", energyAlert.transform, 0, 0, 800, 600, "alert_energy");
+        energyAlert.Root = Hide(energyAlertRoot.transform);
+        energyAlert.SelfAnim = energyAlertRoot.gameObject.AddComponent<Animator>();
+
         // 关卡选择：6 页，每页 18 关
         MainMenuUISelectLevel select = Rect("SelectLevel", canvas, 540, 960, 1080, 1920).gameObject.AddComponent<MainMenuUISelectLevel>();
         ui.SelectLevel = select;
@@ -298,6 +304,22 @@ public static class Scenes
         Img("RetryButton", lose.transform, -200, -300, 300, 160, "button_retry");
         Img("MenuButton", lose.transform, 200, -300, 300, 160, "button_menu");
         ui.WinOrLose = winOrLose;
+
+        // 第一关提示：触摸后隐藏
+        GameUIHints hints = Rect("Hints", canvas, 540, 960, 1080, 1920).gameObject.AddComponent<GameUIHints>();
+        hints.Lv1Hints = Hide(Img("Lv1Hints", hints.transform, 0, 600, 800, 200, "hints_lv1").transform);
+
+        // 体力提示弹窗
+        GameUIEnergyAlert energyAlert = Rect("EnergyAlert", canvas, 540, 960, 1080, 1920).gameObject.AddComponent<GameUIEnergyAlert>();
+        Image energyAlertRoot = Img("Root", energyAlert.transform, 0, 0, 800, 600, "alert_energy");
+        energyAlert.UIEnergyAlert = Hide(energyAlertRoot.transform);
+        energyAlert.UIEnergyAlertAnim = energyAlertRoot.gameObject.AddComponent<Animator>();
+
+        // 序列帧特效：2 秒后播放，之后循环
+        MainEffectAnimController effect = SpriteNode("MainEffect", null, 4.9f, 16f, null).gameObject.AddComponent<MainEffectAnimController>();
+        effect.SelfSprite = effect.GetComponent<SpriteRenderer>();
+        effect.AnimSprites = Sprites("main_effect_", 4);
+        effect.UpdateTime = 0.1f;
 
         BuildGuides(canvas);
     }

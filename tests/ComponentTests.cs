@@ -1,4 +1,5 @@
 using System;
+using GameCode.Scene;
 using GameScript.Main.Anim;
 using GameScript.Main.UI;
 using GameScript.MainMenu.UI;
@@ -7,83 +8,75 @@ using Xunit;
 
 namespace GameTests
 {
-    /// <summary>The components that no scene of the start uses, each built on its own GameObject.</summary>
+    /// <summary>The hint, the two energy alerts and the sprite effect, as the scenes of the start hold them (issue 15).</summary>
     public class ComponentTests
     {
-        static GameObject Hidden(string name)
-        {
-            GameObject go = new GameObject(name);
-            go.SetActive(false);
-            return go;
-        }
-
         /// <summary>Open shows the root and plays the open clip; close plays the close clip and hides the root 0.6 s later.</summary>
-        static void OpensAndClosesAfterClip(GameObject root, Animator anim, Action open, Action close)
+        static void OpensAndClosesAfterClip(Transform root, Animator anim, Action open, Action close)
         {
+            Assert.False(root.gameObject.activeSelf);
             open();
-            Assert.True(root.activeSelf);
+            Assert.True(root.gameObject.activeSelf);
             Assert.Equal("LifeAlertOpen", anim.CurrentState);
             close();
             Assert.Equal("LifeAlertClose", anim.CurrentState);
             Harness.Wait(0.5f);
-            Assert.True(root.activeSelf);
+            Assert.True(root.gameObject.activeSelf);
             Harness.Wait(0.2f);
-            Assert.False(root.activeSelf);
+            Assert.False(root.gameObject.activeSelf);
         }
 
         [Fact]
-        public void MainEffectAnimController_PlaysFramesAfter2s_ThenRepeatsAfter6s()
+        public void MainMenuEnergyAlert_OpensWithItsClip_HidesAfterTheCloseClip()
         {
-            Engine.Reset();
-            GameObject go = new GameObject("Effect");
-            MainEffectAnimController effect = go.AddComponent<MainEffectAnimController>();
-            effect.SelfSprite = go.AddComponent<SpriteRenderer>();
-            effect.AnimSprites = new[] { new Sprite("a"), new Sprite("b"), new Sprite("c") };
-            effect.UpdateTime = 0.1f;
-            Harness.Wait(2f);
-            Assert.Null(effect.SelfSprite.sprite);
-            Harness.Wait(0.15f);
-            Assert.Equal("a", effect.SelfSprite.sprite.name);
-            Harness.Wait(0.2f);
-            Assert.Equal("c", effect.SelfSprite.sprite.name);
-            Harness.Wait(5.9f);
-            Assert.Equal("c", effect.SelfSprite.sprite.name);
-            Harness.Wait(0.2f);
-            Assert.Equal("a", effect.SelfSprite.sprite.name);
+            Harness.Boot();
+            Harness.Wait(1f);
+            MainMenuUIEnergyAlert alert = Harness.Find<MainMenuUIEnergyAlert>();
+            OpensAndClosesAfterClip(alert.Root, alert.SelfAnim, alert.OpenRoot, alert.CloseRoot);
         }
 
         [Fact]
-        public void GameUIEnergyAlert_OpensAndClosesAfterItsClip()
+        public void LevelEnergyAlert_OpensWithItsClip_HidesAfterTheCloseClip()
         {
-            Engine.Reset();
-            GameUIEnergyAlert alert = new GameObject("EnergyAlert").AddComponent<GameUIEnergyAlert>();
-            alert.UIEnergyAlert = Hidden("Root").transform;
-            alert.UIEnergyAlertAnim = alert.gameObject.AddComponent<Animator>();
-            OpensAndClosesAfterClip(alert.UIEnergyAlert.gameObject, alert.UIEnergyAlertAnim, alert.OpenEnergyAlert, alert.CloseEnergyAlert);
+            Harness.Boot();
+            Harness.Wait(1f);
+            LevelTests.EnterLevel(1);
+            GameUIEnergyAlert alert = Harness.Find<GameUIEnergyAlert>();
+            OpensAndClosesAfterClip(alert.UIEnergyAlert, alert.UIEnergyAlertAnim, alert.OpenEnergyAlert, alert.CloseEnergyAlert);
         }
 
         [Fact]
-        public void MainMenuUIEnergyAlert_OpensAndClosesAfterItsClip()
+        public void LevelHint_OnlyLv1Opens_StaysUntilATouch()
         {
-            Engine.Reset();
-            MainMenuUIEnergyAlert alert = new GameObject("EnergyAlert").AddComponent<MainMenuUIEnergyAlert>();
-            alert.Root = Hidden("Root").transform;
-            alert.SelfAnim = alert.gameObject.AddComponent<Animator>();
-            OpensAndClosesAfterClip(alert.Root.gameObject, alert.SelfAnim, alert.OpenRoot, alert.CloseRoot);
-        }
-
-        [Fact]
-        public void GameUIHints_ShowsOnlyTheFirstLevelsHint()
-        {
-            Engine.Reset();
-            GameUIHints hints = new GameObject("Hints").AddComponent<GameUIHints>();
-            hints.Lv1Hints = Hidden("Lv1").transform;
+            Harness.Boot();
+            Harness.Wait(1f);
+            LevelTests.EnterLevel(1);
+            GameUIHints hints = Harness.Find<GameUIHints>();
             hints.OpenHints("lv2");
             Harness.Wait(0.1f);
             Assert.False(hints.Lv1Hints.gameObject.activeSelf);
             hints.OpenHints("lv1");
-            Harness.Wait(0.1f);
+            Harness.Wait(1f);
             Assert.True(hints.Lv1Hints.gameObject.activeSelf);
+            Harness.Click(540, 1500);
+            Assert.False(hints.Lv1Hints.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void LevelEffect_PlaysItsFrames2sIn_ThenAgain6sLater()
+        {
+            Harness.Boot();
+            Harness.Wait(1f);
+            GameSceneManager.Load(GameSceneManager.Current, 2);
+            Harness.Wait(1.9f);
+            SpriteRenderer effect = Harness.Find<MainEffectAnimController>().SelfSprite;
+            Assert.Null(effect.sprite);
+            Harness.Wait(0.6f);
+            Assert.Equal("main_effect_3", effect.sprite.name);
+            Harness.Wait(5.9f);
+            Assert.Equal("main_effect_3", effect.sprite.name);
+            Harness.Wait(0.3f);
+            Assert.NotEqual("main_effect_3", effect.sprite.name);
         }
     }
 }

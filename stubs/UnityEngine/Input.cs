@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine, written for this project; not Unity's code.
-// Input fed by the host: mouse button 0 and keys pressed for one frame. No touches.
+// Input fed by the host: mouse button 0 and keys pressed for one frame. The held button is the one touch.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -23,10 +23,10 @@ namespace UnityEngine
             get { return mouse; }
         }
 
-        /// <summary>Always 0: the host feeds the mouse only.</summary>
+        /// <summary>The host's one pointer: 1 while mouse button 0 is held, else 0.</summary>
         public static int touchCount
         {
-            get { return 0; }
+            get { return held ? 1 : 0; }
         }
 
         public static bool GetMouseButton(int button)
