@@ -65,21 +65,23 @@ namespace GameTests
             }
             Assert.Equal(50, GameData.Energy);
 
+            // Restarts having quit the given seconds ago with that energy and 30 s left on the countdown.
+            void RestartAfter(string energy, int secondsAway)
+            {
+                Write(data, "PlayerEnergy", energy);
+                Write(data, "CountDownTime", "30");
+                Write(data, "QuitTime", DateTime.Now.AddSeconds(-secondsAway).ToString("yyyy MM dd HH mm ss", CultureInfo.InvariantCulture).Split(' '));
+                Harness.Boot(data: data);
+                Harness.Wait(Harness.Frame);
+            }
+
             // Quit 3 min 10 s ago with 10 energy: a point for each whole minute; the 10 s only shorten the 30 s countdown.
-            Write(data, "PlayerEnergy", "010");
-            Write(data, "CountDownTime", "30");
-            Write(data, "QuitTime", DateTime.Now.AddSeconds(-190).ToString("yyyy MM dd HH mm ss", CultureInfo.InvariantCulture).Split(' '));
-            Harness.Boot(data: data);
-            Harness.Wait(Harness.Frame);
+            RestartAfter("010", 190);
             Assert.Equal(13, GameData.Energy);
             Assert.Equal("013", Saved(data, "PlayerEnergy"));
             Assert.InRange(GameData.GetEnergyTime, 19, 20);
             // 30 s left and 40 s away: a point, and the next one's minute has run for 10 s.
-            Write(data, "PlayerEnergy", "020");
-            Write(data, "CountDownTime", "30");
-            Write(data, "QuitTime", DateTime.Now.AddSeconds(-40).ToString("yyyy MM dd HH mm ss", CultureInfo.InvariantCulture).Split(' '));
-            Harness.Boot(data: data);
-            Harness.Wait(Harness.Frame);
+            RestartAfter("020", 40);
             Assert.Equal(21, GameData.Energy);
             Assert.InRange(GameData.GetEnergyTime, 49, 50);
 

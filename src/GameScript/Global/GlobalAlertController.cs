@@ -140,10 +140,6 @@ namespace GameScript.Global{
             
         }
 
-        private void QuitLevelAlert(){
-            OnOpenAlert(QUIT_LEVEL_ALERT,OnButtonToMainMenu);
-        }
-
         public void ChangeScene(){
             // The scene is loaded before the back-key mode is reset. Input comes back only if the
             // current scene is the game scene.
