@@ -111,6 +111,16 @@ namespace GameTests
         }
 
         [Fact]
+        public void ASwipeInsideTheInputIntervalMovesNothing()
+        {
+            Board("r17 r37 x47");
+            // The first swipe pushes into the top edge; the second comes within 0.3 s, its way blocked.
+            Harness.Swipe(1, 7, 0);
+            Harness.Swipe(3, 7, 3);
+            Assert.Equal("r17 r37 x47 spent 0", Play());
+        }
+
+        [Fact]
         public void EachLockOpensOnlyWithItsOwnKeyAndConsumesIt()
         {
             Board("b00 K01 k11 L45 L46 l47");

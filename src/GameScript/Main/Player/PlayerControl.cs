@@ -80,6 +80,8 @@ namespace GameScript.Main.Player
             //可以输入检测
             if (inputInterval == false)
             {
+                // A dropped touch must not leave its release acting on the earlier touch's cell.
+                currentSelectedGrid = null;
                 return;
             }
 
