@@ -38,6 +38,8 @@ namespace GameCode {
 
 		private bool isPause;
 
+		private string mark;
+
 		private static Transform m_timerRoot;
 
 		/// <summary>
@@ -127,8 +129,9 @@ namespace GameCode {
 		}
 
 		/// <summary>
-		/// Returns null and creates nothing if the mark is already registered, so callers must
-		/// check for null. "none" never blocks because it is never registered.
+		/// Returns null and creates nothing while the mark is registered, that is until its timer
+		/// completes or is stopped, so callers must check for null. "none" never blocks because it
+		/// is never registered.
 		/// </summary>
 		private static GameTimer Open(string mark, float time, bool ignoreTimeScale, bool loop, bool autoStart, int loopCount, Action func) {
 			if (m_GameTimerDic == null) {
@@ -143,6 +146,7 @@ namespace GameCode {
 				_timer.transform.parent = m_timerRoot;
 				GameTimer t = _timer.AddComponent<GameTimer>();
 				t.TimerInit(time, loop, ignoreTimeScale, autoStart, loopCount, func);
+				t.mark = mark;
 				if (mark != "none")
 					m_GameTimerDic.Add(mark, t);
 				return t;
@@ -317,10 +321,11 @@ namespace GameCode {
 		}
 
 		/// <summary>
-		/// Destroys the GameObject, so this instance cannot be reused. Unity runs Destroy after the
-		/// current frame's Update.
+		/// Frees the mark and destroys the GameObject, so this instance cannot be reused. Unity runs
+		/// Destroy after the current frame's Update.
 		/// </summary>
 		private void Close() {
+			m_GameTimerDic.Remove(mark);
 			isOpen = false;
 			maxTime = 0;
 			currentTime = 0;

@@ -31,6 +31,21 @@ namespace GameTests
             Assert.Equal(1, over);
             Assert.False(src.isPlaying);
             Assert.Equal(GameAudioChannel.STATUS.STOP, chan.CurrentStatus);
+
+            // Pause ends the clip's end timer; Stop cancels a delayed start.
+            int played = 0;
+            chan.OnPlay += () => played++;
+            gam.PlayAudio("fx", "hit", true, 0.5f, 0, false);
+            gam.Pause("fx");
+            Engine.Step(0.5f);
+            Assert.Equal(GameAudioChannel.STATUS.PAUSE, chan.CurrentStatus);
+            gam.PlayAudio("fx", "hit", true, 0.5f, 0.25f, false);
+            gam.Stop("fx");
+            Engine.Step(0.5f);
+            Engine.Step(0.5f);
+            Assert.Equal(1, played);
+            Assert.Equal(1, over);
+            Assert.False(src.isPlaying);
         }
 
         [Fact]

@@ -63,10 +63,11 @@ namespace GameTests
         public void GameFile_FolderFollowsPlatformAndVersion()
         {
             string data = FreshData();
-            Application.platform = RuntimePlatform.Android;
+            Application.platform = RuntimePlatform.IPhonePlayer;
             CountDownTimeFile file = MakeFile();
             file.Save(7);
             Assert.True(File.Exists(Path.Combine(data, "Persistent", "0.0.1", "CountDownTime.json")));
+            Application.platform = RuntimePlatform.Android;
 
             GameVersion.Version v;
             v.Big = 1;

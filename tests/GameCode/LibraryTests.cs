@@ -84,7 +84,7 @@ namespace GameTests
             parent.localPosition = new Vector3(10, 0, 0);
             GameUtil.GameTransform.SetParent(t, parent);
             Assert.Same(parent, t.parent);
-            Assert.Equal(Vector3.zero, t.position);
+            Assert.Equal(Vector3.zero, t.localPosition);
             Assert.Equal(Vector3.one, t.localScale);
             Assert.Equal(Vector3.zero, t.localEulerAngles);
         }
@@ -123,6 +123,7 @@ namespace GameTests
 
             Application.platform = RuntimePlatform.Android;
             GameScreen.SetResolution(GameScreen.Resolution.H4_3_1024x768);
+            Assert.Equal(GameScreen.Resolution.H4_3_1024x768, GameScreen.CurrentResolution);
             Assert.Equal(ScreenOrientation.Landscape, Screen.orientation);
             Assert.True(Screen.autorotateToLandscapeLeft);
             Assert.False(Screen.autorotateToLandscapeRight || Screen.autorotateToPortrait || Screen.autorotateToPortraitUpsideDown);
@@ -221,9 +222,12 @@ namespace GameTests
             Assert.Equal(new[] { "register", "init", "entry", "unregister", "leave" }, scene.Log);
             Assert.Equal(new[] { "register" }, glob.Log);
 
+            // Go registers the actions again after a Leave, and once only after Awake.
             GamePerformance.GoGlobalPerformance();
             GamePerformance.LeaveGlobalPerformance();
-            Assert.Equal(new[] { "register", "init", "entry", "unregister", "leave" }, glob.Log);
+            GamePerformance.GoGlobalPerformance();
+            Assert.Equal(new[] { "register", "unregister", "register", "init", "entry", "unregister", "leave",
+                "unregister", "register", "init", "entry" }, glob.Log);
             Assert.Equal(5, scene.Log.Count);
         }
     }

@@ -90,10 +90,12 @@ namespace GameTests
         {
             Engine.Reset();
             Machine m = Machine.Make();
-            int once = 0, loops = 0;
+            int once = 0, loops = 0, chained = 0;
             m.CreateTimer(4);
             m.OpenTimerOnce(0, 0.5f, () => once++);
             m.OpenTimerLoop(1, 0.25f, () => loops++);
+            // A one-shot callback that opens a new timer in its own slot keeps the new one.
+            m.OpenTimerOnce(2, 0.25f, () => m.OpenTimerOnce(2, 0.25f, () => chained++));
 
             Engine.Step(0.25f);
             Assert.Equal(0, once);
@@ -101,6 +103,7 @@ namespace GameTests
             Engine.Step(0.25f);
             Assert.Equal(1, once);
             Assert.Equal(2, loops);
+            Assert.Equal(1, chained);
             Assert.Null(m.GetTimer(0));
 
             m.PauseTimer(1);
@@ -123,6 +126,7 @@ namespace GameTests
             Engine.Step(0.25f);
             m.AddTime(0, 10f);
             Assert.Equal(0.5f, m.GetTimer(0).Time);
+            Assert.Equal(0.5f, m.GetTimer(0).TimeReveral);
 
             Time.timeScale = 0f;
             Engine.Step(0.25f);
@@ -179,6 +183,11 @@ namespace GameTests
             Assert.Equal(1, counted);
             Assert.True(t == null);
             Assert.Equal(0, late);
+            // A mark is free again once its timer completes or is stopped.
+            GameTimer again = GameTimer.OpenOnce(mark, 0.25f, () => { });
+            Assert.NotNull(again);
+            again.Stop();
+            Assert.NotNull(GameTimer.OpenOnce(mark, 0.25f, () => { }));
 
             waiting.Begin();
             Time.timeScale = 0f;

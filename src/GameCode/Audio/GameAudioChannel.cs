@@ -46,6 +46,8 @@ namespace GameCode.Audio
 
         GameTimer listenPlayTimer;
 
+        GameTimer delayPlayTimer;
+
         float globalVolume = 1f;
 
         /// <summary>
@@ -142,7 +144,8 @@ namespace GameCode.Audio
 
             currentClip = clip;
 
-            
+            // A new Play cancels a delayed start that is still waiting.
+            StopPlayTimers();
 
             // Immediate play stops any pending end timer, so an earlier clip cannot fire
             // OnPlayOver for this one.
@@ -173,9 +176,9 @@ namespace GameCode.Audio
             }
             else
             {
-                // The delay timer is not kept, so Stop or a new Play cannot cancel a pending
-                // delayed start.
-                GameTimer.OpenOnce(delay, () =>
+                // The delay timer is kept, so Stop, Pause or a new Play cancels a pending delayed
+                // start.
+                delayPlayTimer = GameTimer.OpenOnce(delay, () =>
                 {
                     source.Play();                    
                     OnPlay();
@@ -217,6 +220,10 @@ namespace GameCode.Audio
         /// <param name="speed">播放速度 0.1f - 5f</param>
         public void PlaySlow(AudioClip clip, bool cover,float volume, float delay, bool loop, float speed)
         {
+            // Like Play, a playing source is kept when cover is false.
+            if (source.isPlaying && !cover)
+                return;
+
             // The fade target is clamped to 0–1, for example volume 0.9 with global volume 1.5
             // gives 1.0.
             playVolumeMaxValue = volume * globalVolume;
@@ -258,7 +265,7 @@ namespace GameCode.Audio
             {
                 playSlowValue = source.volume;
             }
-            // Always covers any current clip and starts at volume 0; Update then raises it.
+            // Starts at volume 0; Update then raises it.
             Play(clip, true, 0f, delay, loop);
 
             currentStatus = STATUS.PLAY;
@@ -276,6 +283,7 @@ namespace GameCode.Audio
         public void Pause()
         {
             OnPause();
+            StopPlayTimers();
             source.Pause();
             currentStatus = STATUS.PAUSE;
         }
@@ -338,8 +346,26 @@ namespace GameCode.Audio
         public void Stop()
         {
             OnStop();
+            StopPlayTimers();
             source.Stop();
             currentStatus = STATUS.STOP;
+        }
+
+        /// <summary>
+        /// 停止等待中的延迟播放和播放完成计时
+        /// </summary>
+        void StopPlayTimers()
+        {
+            if (delayPlayTimer != null)
+            {
+                delayPlayTimer.Stop();
+                delayPlayTimer = null;
+            }
+            if (listenPlayTimer != null)
+            {
+                listenPlayTimer.Stop();
+                listenPlayTimer = null;
+            }
         }
         /// <summary>
         /// 静音

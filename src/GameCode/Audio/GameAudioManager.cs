@@ -76,14 +76,14 @@ namespace GameCode.Audio
             GameObject channel = new GameObject("audiochannel_" + key);
             var audchan = channel.AddComponent<GameAudioChannel>();          
 
-            // Mute is called before Init sets the source, so a muted manager makes this throw.
+            var src = channel.AddComponent<AudioSource>();
+            audchan.Init(src, globalVolume);
+
+            // A muted manager mutes the new channel too, once Init has set its source.
             if (isMute)
             {        
                 audchan.Mute();
             }           
-
-            var src = channel.AddComponent<AudioSource>();
-            audchan.Init(src, globalVolume);
 
             channel.transform.parent = audioChannelRoot;
             audioChannelDcitionary.Add(key, audchan);
@@ -164,8 +164,8 @@ namespace GameCode.Audio
         /// <param name="delay"></param>
         public void PlayAudioBuffer(string clip, float volume, float delay = 0)
         {
-            // The GameObject is created before the clip check, so an unknown clip leaves an empty
-            // object behind.
+            // The GameObject is created before the clip check, and destroyed again for an unknown
+            // clip.
             var go = new GameObject("audioBuffer:" + clip);
             var source = go.AddComponent<AudioSource>();
             var chan = go.AddComponent<GameAudioChannel>();
@@ -175,14 +175,15 @@ namespace GameCode.Audio
             if (audio_clip == null)
             {
                 Debug.Log("No this audio clip: " + clip);
+                Object.Destroy(go);
                 return;
             }
                
-            // The delay argument is not used; playback always starts at once.
-            chan.Play(audio_clip,volume,false);
+            chan.Play(audio_clip, true, volume, delay, false);
 
-            // Destroyed one second after the clip length, for example 3.0 s for a 2.0 s clip.
-            Object.Destroy(go, audio_clip.length + 1f);
+            // Destroyed one second after the delay and the clip length, for example 3.0 s for a
+            // 2.0 s clip with no delay.
+            Object.Destroy(go, delay + audio_clip.length + 1f);
         }
         /// <summary>
         /// 播放缓存 播放完成即移除
@@ -198,12 +199,13 @@ namespace GameCode.Audio
             if (audio_clip == null)
             {
                 Debug.Log("No this audio clip: " + clip);
+                Object.Destroy(go);
                 return;
             }
 
-            chan.Play(audio_clip, volume, false);
+            chan.Play(audio_clip, true, volume, delay, false);
 
-            Object.Destroy(go, audio_clip.length + 1f);
+            Object.Destroy(go, delay + audio_clip.length + 1f);
         }
 
         //暂停播放
@@ -250,12 +252,11 @@ namespace GameCode.Audio
         }
         
         /// <summary>
-        /// Mutes current channels only; the isMute flag is not set, so later AddChannel calls are
-        /// not muted.
+        /// Mutes current channels and sets the isMute flag, so later AddChannel calls are muted too.
         /// </summary>
         public void Mute()
         {
-            
+            isMute = true;
             if (audioChannelDcitionary.Count <= 0) return;
 
             GameUtil.Collection.ForeachDictionary<string, GameAudioChannel>(audioChannelDcitionary,(key,item)=>
@@ -277,6 +278,7 @@ namespace GameCode.Audio
 
         public void NoMute()
         {
+            isMute = false;
             if (audioChannelDcitionary.Count <= 0) return;
 
             GameUtil.Collection.ForeachDictionary<string, GameAudioChannel>(audioChannelDcitionary, (key, item) =>

@@ -201,9 +201,10 @@ namespace GameCode.Common {
 				cur = timers[i];
 				if (cur != null) {
 					// Uses scaled Time.deltaTime, so timers stop while Time.timeScale is 0. A
-					// one-shot slot is cleared right after its callback.
+					// one-shot slot is cleared right after its callback, unless the callback opened
+					// a new timer there.
 					if (!cur.Pause)
-						if (cur.MinTime(Time.deltaTime))
+						if (cur.MinTime(Time.deltaTime) && timers[i] == cur)
 							CloseTimer(i);
 				}
 			}
@@ -243,7 +244,7 @@ namespace GameCode.Common {
 			/// </summary>
 			public float TimeReveral {
 				get {
-					return maxTime - time;
+					return time;
 				}
 			}
 			/// <summary>

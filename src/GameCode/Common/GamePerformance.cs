@@ -50,12 +50,15 @@ namespace GameCode.Common
         public static void GoGlobalPerformance()
         {
             // Only the first GamePerformance on each tagged object is initialised; objects without
-            // one are skipped.
+            // one are skipped. Actions that LeaveGlobalPerformance unregistered are registered
+            // again, once: the ones Awake registered are taken off first.
             GameUtil.Array.ForEach<GameObject>(GameObject.FindGameObjectsWithTag("Global"), (go) =>
             {
                 var comp = go.GetComponent<GamePerformance>();
                 if(comp != null)
                 {
+                    comp.UnRegisterAction();
+                    comp.RegisterAction();
                     comp.Init();
                 }
 

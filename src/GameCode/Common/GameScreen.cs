@@ -32,7 +32,7 @@ namespace GameCode.Common
         public static Resolution CurrentResolution { get { return currentResolution; } }
 
         /// <summary>
-        /// Holds its starting value only; SetResolution never updates it.
+        /// The last resolution that SetResolution applied; 1280x720 until it is first called.
         /// </summary>
         static Resolution currentResolution = Resolution.H16_9_1280x720;
         
@@ -110,6 +110,7 @@ namespace GameCode.Common
 
             // The third argument requests full-screen mode.
             Screen.SetResolution(w, h, true);
+            currentResolution = res;
         }
 
         public static Direction CurrentDirection { get { return currentDiretion; } }

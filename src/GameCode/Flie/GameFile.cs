@@ -33,8 +33,8 @@ namespace GameCode.Flie {
 		/// </summary>
 		private string rootPath {
 			get {
-				// Only Android and the Windows editor get a folder. Other platforms leave the path
-				// as an empty string.
+				// The Windows editor saves under streamingAssetsPath; every other platform under
+				// persistentDataPath.
 				string path = "";
 				if (Application.platform == RuntimePlatform.Android) {
 					// The version is part of the path, so after SetVersion, files saved under
@@ -42,6 +42,8 @@ namespace GameCode.Flie {
 					path = Application.persistentDataPath + "/" + version + "/";
 				} else if (Application.platform == RuntimePlatform.WindowsEditor) {
 					path = Application.streamingAssetsPath + "/" + version + "/";
+				} else {
+					path = Application.persistentDataPath + "/" + version + "/";
 				}
 				return path;
 			}

@@ -183,11 +183,11 @@ namespace GameCode.Util
             public static void SetParent(Transform target, Transform parent)
             {
 
-                // Resets before reparenting; SetParent keeps the world position by default, so the
-                // local values may change again after the move.
+                // Resets before reparenting; SetParent with false keeps the local values, so they
+                // stay zero and one under the new parent.
                 SetTransfromValueEmpty(target);
 
-                target.SetParent(parent);
+                target.SetParent(parent, false);
 
             }
             /// <summary>
