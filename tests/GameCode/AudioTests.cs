@@ -131,6 +131,15 @@ namespace GameTests
             }
             Assert.False(src.isPlaying);
             Assert.Equal(1, paused);
+
+            // A new Play ends a fade-out pause that is still running.
+            gam.PlayAudio("bgm", "song", true, 0.5f, 0, true);
+            gam.Pause("bgm", 1f);
+            Engine.Step(0.125f);
+            gam.PlayAudio("bgm", "song", true, 0.5f, 0, true);
+            Engine.Step(0.5f);
+            Assert.True(src.isPlaying);
+            Assert.Equal(1, paused);
         }
 
         [Fact]

@@ -144,8 +144,9 @@ namespace GameCode.Audio
 
             currentClip = clip;
 
-            // A new Play cancels a delayed start that is still waiting.
+            // A new Play cancels a delayed start that is still waiting, and a fade-out pause.
             StopPlayTimers();
+            pauseSlowValue = TRIGGER_SLOW_CLOSE;
 
             // Immediate play stops any pending end timer, so an earlier clip cannot fire
             // OnPlayOver for this one.
@@ -347,6 +348,7 @@ namespace GameCode.Audio
         {
             OnStop();
             StopPlayTimers();
+            pauseSlowValue = TRIGGER_SLOW_CLOSE;
             source.Stop();
             currentStatus = STATUS.STOP;
         }
