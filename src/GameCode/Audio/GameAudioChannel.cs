@@ -273,8 +273,8 @@ namespace GameCode.Audio
         }
         void Update()
         {
-            // Both fades can run in the same frame if one was started while the other was still
-            // running.
+            // Both fades can run in the same frame if a fade-out pause was started while a fade-in
+            // was still running.
             PlaySlowLogic();
             PauseSlowLogic();
         }
