@@ -22,7 +22,7 @@ namespace GameTests
 
         static string EnergyFile(string data) => File.ReadAllText(Path.Combine(data, "Persistent", "0.0.1", "PlayerEnergy.json"));
 
-        static void CloseAwardVideo() => Together.TGSDK.AdCloseCallback(Harness.Find<TGInterface>().AwardADScene, "", true);
+        static void CloseAwardVideo(bool award = true) => Together.TGSDK.AdCloseCallback(Harness.Find<TGInterface>().AwardADScene, "", award);
 
         /// <summary>Menu, level 1 picked with too little energy: the no-energy panel opens.</summary>
         static void OpenNoEnergyPanelInMenu(int energy)
@@ -73,6 +73,13 @@ namespace GameTests
         {
             string data = Harness.Boot(RuntimePlatform.Android);
             OpenNoEnergyPanelInMenu(3);
+
+            // Closed before its award: no energy, the panel stays, no level.
+            CloseAwardVideo(false);
+            Assert.Equal(3, GameData.Energy);
+            Harness.Wait(1f);
+            Assert.True(Perf.PlayVideoAlert.gameObject.activeSelf);
+            Assert.Equal(1, GameSceneManager.Current);
 
             CloseAwardVideo();
             Assert.Equal(8, GameData.Energy);

@@ -138,10 +138,11 @@ namespace GameScript.Global.Performance
         /// <summary>
         /// Adds 5 stamina and saves it. If the no-stamina panel was open, it closes the panel and
         /// retries what was blocked: it restarts the level when the current scene is 2, or enters
-        /// the level from the menu when it is 1.
+        /// the level from the menu when it is 1. A video closed before its award changes nothing.
         /// </summary>
         private void OnWatchVideoOver(bool award)
         {
+            if (!award) return;
             GlobalLogic.Instance.OnPlayAudio(8, 0f);
             GlobalFormation.AddEnergy(5);
             if (PlayVideoAlert.gameObject.activeSelf)
