@@ -50,10 +50,15 @@ namespace GameTests
             Assert.True(Shown(GlobalAlertController.QUIT_ALERT));
             Back();
             Assert.False(Alerts.Root.gameObject.activeSelf);
+            // Back as the level panel opens: after No, the panel turns pages by swipe again.
+            Menu.GameStart();
             Back();
             Alerts.No();
             Harness.Wait(0.5f);
             Assert.False(Alerts.Root.gameObject.activeSelf);
+            Harness.Drag(800, 900, 300, 900);
+            Harness.Wait(0.5f);
+            Assert.Equal(1, GameData.CurrentPageId);
             Back();
             Assert.True(Shown(GlobalAlertController.QUIT_ALERT));
             Assert.False(Engine.QuitRequested);

@@ -164,8 +164,7 @@ namespace GameScript.Global{
                     
                 }else if (GameSceneManager.Current==ScenseConst.MAIN_MENU_SCENE)
                 {
-                    // The main-menu branch sets input to false, not true.
-                    MainMenuPlayerController.Instance.SetIsCanInput(false);
+                    MainMenuPlayerController.Instance.SetIsCanInput(true);
                 }
                 
             });
