@@ -111,13 +111,23 @@ namespace GameTests
         }
 
         [Fact]
-        public void ASwipeInsideTheInputIntervalMovesNothing()
+        public void ATouchMovesOnlyByItsOwnSwipe()
         {
             Board("r17 r37 x47");
             // The first swipe pushes into the top edge; the second comes within 0.3 s, its way blocked.
             Harness.Swipe(1, 7, 0);
             Harness.Swipe(3, 7, 3);
             Assert.Equal("r17 r37 x47 spent 0", Play());
+
+            // On iPhone the direction comes from the drag: a later tap with no drag moves nothing.
+            // Only the touches run as iPhone: the saves have no folder there.
+            Board("b10 b30");
+            UnityEngine.Application.platform = UnityEngine.RuntimePlatform.IPhonePlayer;
+            Harness.Drag(100, 0, 110, 60);
+            Harness.Wait(0.35f);
+            Harness.Tap(3, 0);
+            UnityEngine.Application.platform = UnityEngine.RuntimePlatform.WindowsEditor;
+            Assert.Equal("b11 b30 spent 1", Play());
         }
 
         [Fact]

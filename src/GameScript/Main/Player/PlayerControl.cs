@@ -124,6 +124,8 @@ namespace GameScript.Main.Player
 
             // The screen position is kept for the editor swipe test in OnTouchLeave.
             gridEnterPosition = finger.Position;
+            // Each touch starts with no iPhone direction, so a tap moves nothing.
+            touchDirectionBuffer = -1;
 
             var load = grid.Load;
             if (load != null)
@@ -155,7 +157,7 @@ namespace GameScript.Main.Player
             }
 
             // Only iPhone builds track direction while dragging; on other platforms
-            // touchDirectionBuffer keeps its last value.
+            // touchDirectionBuffer stays as OnTouchEntry set it.
             if (Application.platform == RuntimePlatform.IPhonePlayer)
             {
                 Vector3 screenPos = Camera.main.ScreenToWorldPoint(finger.Position);
