@@ -24,6 +24,11 @@ namespace GameScript.MainMenu
 		/// </summary>
 		private bool inputInterval = true;
 		private Vector3 fingerInPos = Vector3.zero;
+		/// <summary>
+		/// Set while the touch now down was dropped by the input interval, so its release swipes
+		/// nothing.
+		/// </summary>
+		private bool isTouchDropped;
 
 		private void Awake()
 		{
@@ -62,10 +67,12 @@ namespace GameScript.MainMenu
 
 			if (!inputInterval)
 			{
+				isTouchDropped = true;
 				return;
 			}
 
 			fingerInPos = finger.Position;
+			isTouchDropped = false;
 
 			inputInterval = false;
 
@@ -77,7 +84,7 @@ namespace GameScript.MainMenu
 
 		private void OnTouchLeave(Finger finger)
 		{
-			if (!isCanInput)
+			if (!isCanInput || isTouchDropped)
 			{
 				return;
 			}
