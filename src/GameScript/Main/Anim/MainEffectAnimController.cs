@@ -17,6 +17,8 @@ namespace GameScript.Main.Anim{
 
         private float delayTime;
         private float updateTime;
+        // The last wait picked after a run.
+        private float waitTime;
 
         private bool isPlayAnim;
 
@@ -73,14 +75,14 @@ namespace GameScript.Main.Anim{
                             isPlayAnim=true;
                         }else{
                             isPlayAnim=false;
-                            // The wait alternates between 6 and 5 seconds. delayTime is 0 after a
-                            // run, so the first pick is always 6.
-                            if (delayTime<=5)
+                            // The wait alternates between 6 and 5 seconds, starting with 6.
+                            if (waitTime<=5)
                             {
-                                delayTime=6;
+                                waitTime=6;
                             }else{
-                                delayTime=5;
+                                waitTime=5;
                             }
+                            delayTime=waitTime;
                             
                         }
                     }
