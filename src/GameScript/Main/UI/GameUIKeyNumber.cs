@@ -136,6 +136,7 @@ namespace GameScript.Main.UI
         public void CloseKey()
         {
             GoldenKeyRoot.gameObject.SetActive(false);
+            BlueKeyRoot.gameObject.SetActive(false);
         }
     }
 }
