@@ -62,10 +62,10 @@ namespace GameScript.Main.UI
 
         void OnMinMoveCount()
         {
-            // Playing "Empty" first resets the animator so "MoveAnim" restarts even if it was
-            // already playing from a previous move.
+            // Playing "MoveAnim" from normalized time 0 restarts it even if it was already playing
+            // from a previous move.
             MoveAnim.Play("Empty");
-            MoveAnim.Play("MoveAnim");
+            MoveAnim.Play("MoveAnim", 0, 0f);
             // The label change waits 0.2 s so the new number appears partway through the animation
             // rather than before it starts.
             GameTimer.OpenOnce(0.2f, () => {
