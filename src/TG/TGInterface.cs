@@ -60,7 +60,7 @@ namespace TG
 
 
 
-            TGSDK.AdShowFailedCallback = (scene, msg, err) =>
+            TGSDK.AdShowFailedCallback += (scene, msg, err) =>
             {
                 Debug.Log("err:" + scene);
                 Debug.Log("err:" + msg);
