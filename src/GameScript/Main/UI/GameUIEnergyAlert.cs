@@ -12,8 +12,12 @@ namespace GameScript.Main.UI
         public Transform UIEnergyAlert;
         public Animator UIEnergyAlertAnim;
 
+        private GameTimer closeTimer;
+
         public void OpenEnergyAlert()
         {
+            // A close still waiting would hide the alert reopened here.
+            if (closeTimer != null) closeTimer.Stop();
             UIEnergyAlert.gameObject.SetActive(true);
             UIEnergyAlertAnim.Play("LifeAlertOpen");
         }
@@ -21,7 +25,7 @@ namespace GameScript.Main.UI
         public void CloseEnergyAlert()
         {
             UIEnergyAlertAnim.Play("LifeAlertClose");
-            GameTimer.OpenOnce(0.6f, () =>
+            closeTimer = GameTimer.OpenOnce(0.6f, () =>
             {
                 UIEnergyAlert.gameObject.SetActive(false);
         

@@ -13,8 +13,12 @@ namespace GameScript.MainMenu.UI
         
         public Animator SelfAnim;
 
+        private GameTimer closeTimer;
+
         public void OpenRoot()
         {
+            // A close still waiting would hide the alert reopened here.
+            if (closeTimer != null) closeTimer.Stop();
             Root.gameObject.SetActive(true);
             SelfAnim.Play("LifeAlertOpen");
         }
@@ -23,7 +27,7 @@ namespace GameScript.MainMenu.UI
         {
             SelfAnim.Play("LifeAlertClose");
             // 0.6 s is meant to cover the LifeAlertClose clip.
-            GameTimer.OpenOnce(0.6f, () =>
+            closeTimer = GameTimer.OpenOnce(0.6f, () =>
             {
                 Root.gameObject.SetActive(false);
             
