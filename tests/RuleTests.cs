@@ -120,7 +120,6 @@ namespace GameTests
             Assert.Equal("r17 r37 x47 spent 0", Play());
 
             // On iPhone the direction comes from the drag: a later tap with no drag moves nothing.
-            // Only the touches run as iPhone: the saves have no folder there.
             Board("b10 b30");
             UnityEngine.Application.platform = UnityEngine.RuntimePlatform.IPhonePlayer;
             Harness.Drag(100, 0, 110, 60);
