@@ -144,8 +144,13 @@ namespace GameCode.Audio
 
             currentClip = clip;
 
-            // A new Play cancels a delayed start that is still waiting, and a fade-out pause.
-            StopPlayTimers();
+            // A new Play cancels a delayed start that is still waiting, and a fade-out pause. The
+            // end timer is handled in each branch below.
+            if (delayPlayTimer != null)
+            {
+                delayPlayTimer.Stop();
+                delayPlayTimer = null;
+            }
             pauseSlowValue = TRIGGER_SLOW_CLOSE;
 
             // Immediate play stops any pending end timer, so an earlier clip cannot fire
