@@ -13,7 +13,7 @@ using Xunit;
 namespace GameTests
 {
     /// <summary>
-    /// Rewarded video for energy (issue 4): on Android through the ad SDK stand-in, which has no ad
+    /// Rewarded video for energy: on Android through the ad SDK stand-in, which has no ad
     /// to show; a closed award video is the test's own TGSDK.AdCloseCallback call.
     /// </summary>
     public class AdTests

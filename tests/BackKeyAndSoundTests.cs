@@ -14,7 +14,7 @@ using Xunit;
 namespace GameTests
 {
     /// <summary>
-    /// Issue 6: the back key's route in each state (ESCControlType), the level confirm alert
+    /// The back key's route in each state (ESCControlType), the level confirm alert
     /// (AlertType.ToLevelAlert) and the two sound toggles (AudioSetting).
     /// </summary>
     public class BackKeyAndSoundTests

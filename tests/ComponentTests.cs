@@ -8,7 +8,7 @@ using Xunit;
 
 namespace GameTests
 {
-    /// <summary>The hint, the two energy alerts and the sprite effect, as the scenes of the start hold them (issue 15).</summary>
+    /// <summary>The hint, the two energy alerts and the sprite effect, as the scenes of the start hold them.</summary>
     public class ComponentTests
     {
         /// <summary>Open shows the root and plays the open clip; close plays the close clip and hides the root 0.6 s later.</summary>

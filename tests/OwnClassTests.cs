@@ -9,7 +9,7 @@ using Xunit;
 namespace GameTests
 {
     /// <summary>
-    /// The own classes of issue 5 (GameFingerInput, GameObjectPool, OBJScale, OBJMove,
+    /// The project's own classes (GameFingerInput, GameObjectPool, OBJScale, OBJMove,
     /// MainCubeAnimController) through the jobs that use them.
     /// </summary>
     public class OwnClassTests

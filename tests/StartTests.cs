@@ -21,7 +21,7 @@ using Xunit;
 
 namespace GameTests
 {
-    /// <summary>The start's jobs (issue 8), each played through the scenes as a player would.</summary>
+    /// <summary>The start's jobs, each played through the scenes as a player would.</summary>
     public class StartTests
     {
         static void Write(string data, string name, params string[] values)

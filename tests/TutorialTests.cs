@@ -36,7 +36,7 @@ namespace GameTests
             Follow(level, script);
         }
 
-        /// <summary>Issue 12: a guide left half way keeps no handler on the next scene's input.</summary>
+        /// <summary>A guide left half way keeps no handler on the next scene's input.</summary>
         [Fact]
         public void TutorialLeftEarly_MenuTapsAndTheTutorialAgainStillWork()
         {
