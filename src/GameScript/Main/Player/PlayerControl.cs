@@ -195,11 +195,11 @@ namespace GameScript.Main.Player
                 {
                     if (Mathf.Abs(realPos.x) > Mathf.Abs(realPos.y))
                     {
-                        direction = 3;
+                        direction = DIRECTION_RIGHT;
                     }
                     else
                     {
-                        direction = 0;
+                        direction = DIRECTION_UP;
                     }
                 }
                 //左
@@ -207,11 +207,11 @@ namespace GameScript.Main.Player
                 {
                     if (Mathf.Abs(realPos.x) > Mathf.Abs(realPos.y))
                     {
-                        direction = 2;
+                        direction = DIRECTION_LEFT;
                     }
                     else
                     {
-                        direction = 0;
+                        direction = DIRECTION_UP;
                     }
                 }
                 //右
@@ -219,22 +219,22 @@ namespace GameScript.Main.Player
                 {
                     if (Mathf.Abs(realPos.x) > Mathf.Abs(realPos.y))
                     {
-                        direction = 3;
+                        direction = DIRECTION_RIGHT;
                     }
                     else
                     {
-                        direction = 1;
+                        direction = DIRECTION_DOWN;
                     }
                 }//back
                 if (realPos.x < 0 && realPos.y < 0)
                 {
                     if (Mathf.Abs(realPos.x) > Mathf.Abs(realPos.y))
                     {
-                        direction = 2;
+                        direction = DIRECTION_LEFT;
                     }
                     else
                     {
-                        direction = 1;
+                        direction = DIRECTION_DOWN;
                     }
                 }
                 touchDirectionBuffer = direction;
@@ -256,7 +256,7 @@ namespace GameScript.Main.Player
             {
                 Vector3 fingerUpPos = finger.Position;
                 // Enter minus release, so a positive x means the finger moved left, which maps to
-                // direction 2, matching the iPhone drag mapping.
+                // DIRECTION_LEFT, matching the iPhone drag mapping.
                 Vector3 distance = gridEnterPosition - fingerUpPos;
                 int triggerType = -1;
 
@@ -267,19 +267,19 @@ namespace GameScript.Main.Player
                 {
                     if (distance.x > DRAG_DISTANCE && distance.y < DRAG_DISTANCE && distance.y > -DRAG_DISTANCE)
                     {
-                        triggerType = 2;
+                        triggerType = DIRECTION_LEFT;
                     }
                     if (distance.x < -DRAG_DISTANCE && distance.y < DRAG_DISTANCE && distance.y > -DRAG_DISTANCE)
                     {
-                        triggerType = 3;
+                        triggerType = DIRECTION_RIGHT;
                     }
                     if (distance.y > DRAG_DISTANCE && distance.x < DRAG_DISTANCE && distance.x > -DRAG_DISTANCE)
                     {
-                        triggerType = 1;
+                        triggerType = DIRECTION_DOWN;
                     }
                     if (distance.y < -DRAG_DISTANCE && distance.x < DRAG_DISTANCE && distance.x > -DRAG_DISTANCE)
                     {
-                        triggerType = 0;
+                        triggerType = DIRECTION_UP;
                     }
 
                     // The block is moved before the tap-type loads are checked, so one release can
