@@ -99,14 +99,14 @@ namespace GameScript.Main.Player
                 inputInterval = true;
             });
 
-            Vector3 screenPos = Camera.main.ScreenToWorldPoint(finger.Position);
+            Vector3 worldPos = Camera.main.ScreenToWorldPoint(finger.Position);
             // Shifting by half a cell before rounding maps a world point to the integer cell it
             // lies in, e.g. 2.3 becomes 2.8 and rounds to 3.
-            screenPos.x += 0.5f;
-            screenPos.y += 0.5f;
+            worldPos.x += 0.5f;
+            worldPos.y += 0.5f;
 
-            int x = Mathf.RoundToInt(screenPos.x);
-            int y = Mathf.RoundToInt(screenPos.y);
+            int x = Mathf.RoundToInt(worldPos.x);
+            int y = Mathf.RoundToInt(worldPos.y);
 
             GridManager.GridChild grid = GameMonoSingleton<GridManager>.Instance.GetGrid(x, y);
             if (grid == null)
@@ -160,12 +160,12 @@ namespace GameScript.Main.Player
             // touchDirectionBuffer stays as OnTouchEntry set it.
             if (Application.platform == RuntimePlatform.IPhonePlayer)
             {
-                Vector3 screenPos = Camera.main.ScreenToWorldPoint(finger.Position);
-                screenPos.x += 0.5f;
-                screenPos.y += 0.5f;
+                Vector3 worldPos = Camera.main.ScreenToWorldPoint(finger.Position);
+                worldPos.x += 0.5f;
+                worldPos.y += 0.5f;
 
-                int x = Mathf.RoundToInt(screenPos.x);
-                int y = Mathf.RoundToInt(screenPos.y);
+                int x = Mathf.RoundToInt(worldPos.x);
+                int y = Mathf.RoundToInt(worldPos.y);
 
                 if (currentSelectedGrid == null)
                 {
@@ -175,7 +175,7 @@ namespace GameScript.Main.Player
                 // The selected cell's centre in the same shifted world space, so realPos is the
                 // finger's offset from that cell.
                 var gridPos = currentSelectedGrid.X * Vector3.right + currentSelectedGrid.Y * Vector3.up;
-                var realPos = screenPos - gridPos;
+                var realPos = worldPos - gridPos;
 
                 int direction = -1;
 
@@ -258,7 +258,7 @@ namespace GameScript.Main.Player
                 // Enter minus release, so a positive x means the finger moved left, which maps to
                 // DIRECTION_LEFT, matching the iPhone drag mapping.
                 Vector3 distance = gridEnterPosition - fingerUpPos;
-                int triggerType = -1;
+                int direction = -1;
 
                 // The editor reads the swipe from the release position, which must move more than
                 // DRAG_DISTANCE (15 px) along one axis while the other axis stays inside ±15. Any
@@ -267,24 +267,24 @@ namespace GameScript.Main.Player
                 {
                     if (distance.x > DRAG_DISTANCE && distance.y < DRAG_DISTANCE && distance.y > -DRAG_DISTANCE)
                     {
-                        triggerType = DIRECTION_LEFT;
+                        direction = DIRECTION_LEFT;
                     }
                     if (distance.x < -DRAG_DISTANCE && distance.y < DRAG_DISTANCE && distance.y > -DRAG_DISTANCE)
                     {
-                        triggerType = DIRECTION_RIGHT;
+                        direction = DIRECTION_RIGHT;
                     }
                     if (distance.y > DRAG_DISTANCE && distance.x < DRAG_DISTANCE && distance.x > -DRAG_DISTANCE)
                     {
-                        triggerType = DIRECTION_DOWN;
+                        direction = DIRECTION_DOWN;
                     }
                     if (distance.y < -DRAG_DISTANCE && distance.x < DRAG_DISTANCE && distance.x > -DRAG_DISTANCE)
                     {
-                        triggerType = DIRECTION_UP;
+                        direction = DIRECTION_UP;
                     }
 
                     // The block is moved before the tap-type loads are checked, so one release can
                     // both move a block and trigger a click load.
-                    CubeTranslateLogic(triggerType, finger);
+                    CubeTranslateLogic(direction, finger);
 
                     //按钮
                     if (currentSelectedGrid.Load is BlockClickGrid)
