@@ -40,7 +40,7 @@ namespace GameScript.Main.Player
         }
 
         /// <summary>
-        /// The int argument is always 1 in the shown calls.
+        /// The int argument is always 1.
         /// </summary>
         public event GameAction<GridChild, GameFingerInput.Finger, int> OnControlSccueedCallBack = GameEvent<GridChild, GameFingerInput.Finger, int>.CreateEvent();
         public event GameAction<GridChild, GameFingerInput.Finger> OnTouchGridEntryCallBack = GameEvent<GridChild, GameFingerInput.Finger>.CreateEvent();
@@ -164,9 +164,6 @@ namespace GameScript.Main.Player
                 worldPos.x += 0.5f;
                 worldPos.y += 0.5f;
 
-                int x = Mathf.RoundToInt(worldPos.x);
-                int y = Mathf.RoundToInt(worldPos.y);
-
                 if (currentSelectedGrid == null)
                 {
                     return;
@@ -254,10 +251,9 @@ namespace GameScript.Main.Player
 
             if (currentSelectedGrid != null)
             {
-                Vector3 fingerUpPos = finger.Position;
                 // Enter minus release, so a positive x means the finger moved left, which maps to
                 // DIRECTION_LEFT, matching the iPhone drag mapping.
-                Vector3 distance = gridEnterPosition - fingerUpPos;
+                Vector3 distance = gridEnterPosition - finger.Position;
                 int direction = -1;
 
                 // The editor reads the swipe from the release position, which must move more than
@@ -319,8 +315,6 @@ namespace GameScript.Main.Player
                 }
                 else if (Application.platform == RuntimePlatform.IPhonePlayer)
                 {
-                    var p1 = finger.Position;
-                    p1.z = 0;
                     fingerInPos.z = 0;
 
                     // A release at exactly the first-touch point is ignored. fingerInPos is reset
