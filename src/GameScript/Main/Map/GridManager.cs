@@ -882,9 +882,9 @@ namespace GameScript.Main.Map
                         // was, and they get fresh event lists, so handlers attached to the old
                         // piece do not carry over.
                         red.SetCanControlTrigger(true);
-                        GridChild loadTemp = GameMonoSingleton<GridManager>.Instance.map[targetX, targetY];
-                        loadTemp.SetLoad(red);
-                        red.SetNeighbor(loadTemp.Up, loadTemp.Down, loadTemp.Left, loadTemp.Right);
+                        GridChild cell = GameMonoSingleton<GridManager>.Instance.map[targetX, targetY];
+                        cell.SetLoad(red);
+                        red.SetNeighbor(cell.Up, cell.Down, cell.Left, cell.Right);
                         GameMonoSingleton<GridManager>.Instance.OnLoadGridCallBack.Invoke(red);
                         GameMonoSingleton<GridManager>.Instance.cubeList.Add(red);
                     }
@@ -899,9 +899,9 @@ namespace GameScript.Main.Map
 
                         BlueGrid blue = new BlueGrid(targetX, targetY, "Blue");
                         blue.SetCanControlTrigger(true);
-                        GridChild loadTemp = GameMonoSingleton<GridManager>.Instance.map[targetX, targetY];
-                        loadTemp.SetLoad(blue);
-                        blue.SetNeighbor(loadTemp.Up, loadTemp.Down, loadTemp.Left, loadTemp.Right);
+                        GridChild cell = GameMonoSingleton<GridManager>.Instance.map[targetX, targetY];
+                        cell.SetLoad(blue);
+                        blue.SetNeighbor(cell.Up, cell.Down, cell.Left, cell.Right);
                         GameMonoSingleton<GridManager>.Instance.OnLoadGridCallBack.Invoke(blue);
                         GameMonoSingleton<GridManager>.Instance.cubeList.Add(blue);
                     }
@@ -1536,14 +1536,11 @@ namespace GameScript.Main.Map
             // Both bounds are inclusive, so the array is one larger than each: with the defaults
             // MaxX = 4 and MaxY = 7 the board is 5 columns by 8 rows, x in 0..4 and y in 0..7.
             map = new GridChild[MaxX + 1, MaxY + 1];
-            // The outer variable here walks the first dimension (0..MaxX) and the inner one the
-            // second (0..MaxY), so each cell still gets the coordinate that matches its array
-            // index.
-            for (int y = 0; y < MaxX + 1; y++)
+            for (int x = 0; x < MaxX + 1; x++)
             {
-                for (int x = 0; x < MaxY + 1; x++)
+                for (int y = 0; y < MaxY + 1; y++)
                 {
-                    map[y, x] = new GridChild(y, x, "Empty");
+                    map[x, y] = new GridChild(x, y, "Empty");
                 }
             }
 
@@ -1567,7 +1564,7 @@ namespace GameScript.Main.Map
                     // The border code comes from the level settings for this one cell. It only
                     // removes links from this cell's side. A code not listed below, including
                     // BORDER_E, keeps all four links.
-                    int b = LevelConfig.BuildMapConfig(x, y);
+                    int border = LevelConfig.BuildMapConfig(x, y);
 
                     if (currentUp <= MaxY)
                     {
@@ -1590,77 +1587,77 @@ namespace GameScript.Main.Map
                         right = map[currentRight, y];
                     }
 
-                    if (b == BORDER_R)
+                    if (border == BORDER_R)
                     {
                         right = null;
                     }
-                    else if (b == BORDER_R_L)
+                    else if (border == BORDER_R_L)
                     {
                         right = null;
                         left = null;
                     }
-                    else if (b == BORDER_L)
+                    else if (border == BORDER_L)
                     {
                         left = null;
                     }
-                    else if (b == BORDER_D)
+                    else if (border == BORDER_D)
                     {
                         down = null;
                     }
-                    else if (b == BORDER_D_L)
+                    else if (border == BORDER_D_L)
                     {
                         left = null;
                         down = null;
                     }
-                    else if (b == BORDER_D_R)
+                    else if (border == BORDER_D_R)
                     {
                         right = null;
                         down = null;
                     }
-                    else if (b == BORDER_U)
+                    else if (border == BORDER_U)
                     {
                         up = null;
                     }
-                    else if (b == BORDER_U_L)
+                    else if (border == BORDER_U_L)
                     {
                         up = null;
                         left = null;
                     }
-                    else if (b == BORDER_U_D)
+                    else if (border == BORDER_U_D)
                     {
                         up = null;
                         down = null;
                     }
-                    else if (b == BORDER_U_R)
+                    else if (border == BORDER_U_R)
                     {
                         up = null;
                         right = null;
                     }
-                    else if (b == BORDER_U_R_D)
-                    {
-                        up = null;
-                        down = null;
-                        right = null;
-                    }
-                    else if (b == BORDER_U_L_D)
+                    else if (border == BORDER_U_R_D)
                     {
                         up = null;
                         down = null;
-                        left = null;
-                    }
-                    else if (b == BORDER_D_L_R)
-                    {
                         right = null;
+                    }
+                    else if (border == BORDER_U_L_D)
+                    {
+                        up = null;
                         down = null;
                         left = null;
                     }
-                    else if (b == BORDER_U_L_R)
+                    else if (border == BORDER_D_L_R)
+                    {
+                        right = null;
+                        down = null;
+                        left = null;
+                    }
+                    else if (border == BORDER_U_L_R)
                     {
                         up = null;
                         right = null;
                         left = null;
                     }
-                    else if (b == BORDER_ALL)
+                    else if (border == BORDER_ALL)
                     {
                         up = null;
                         down = null;
