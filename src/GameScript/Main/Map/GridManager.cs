@@ -1451,16 +1451,13 @@ namespace GameScript.Main.Map
                         // in as a normal move, not a hop.
                         if (nextLoad is KeyGrid || nextLoad is StarGrid)
                         {
-                            if (nextLoad is KeyGrid || nextLoad is StarGrid)
+                            if (nextLoad is KeyGrid)
                             {
-                                if (nextLoad is KeyGrid)
-                                {
-                                    ((KeyGrid) nextLoad).Get(this);
-                                }
-                                else if (nextLoad is StarGrid)
-                                {
-                                    ((StarGrid) nextLoad).Get(this);
-                                }
+                                ((KeyGrid) nextLoad).Get(this);
+                            }
+                            else if (nextLoad is StarGrid)
+                            {
+                                ((StarGrid) nextLoad).Get(this);
                             }
 
                             int fromX = X;
