@@ -89,12 +89,12 @@ namespace GameScript.Main.Data
 		/// <summary>
 		/// 添加积分
 		/// </summary>
-		/// <param name="s">s.</param>
-		public static void AddScore (int s)
+		/// <param name="score">The score to add.</param>
+		public static void AddScore (int score)
 		{
-			// There is no lower bound here, so a negative s can take the score below 0. SetScore
+			// There is no lower bound here, so a negative score can take the score below 0. SetScore
 			// and MinScore floor at 0, but this method does not.
-			currentScore = currentScore + s;
+			currentScore = currentScore + score;
 			if (currentScore > int.MaxValue) {
 				currentScore = int.MaxValue;
 			}
@@ -104,9 +104,9 @@ namespace GameScript.Main.Data
 		/// <summary>
 		/// 设置积分
 		/// </summary>
-		public static void SetScore (int s)
+		public static void SetScore (int score)
 		{
-			currentScore = s;
+			currentScore = score;
 			if (currentScore <= 0) {
 				currentScore = 0;
 			}
@@ -117,9 +117,9 @@ namespace GameScript.Main.Data
 		/// <summary>
 		/// 减去积分
 		/// </summary>
-		public static void MinScore (int s)
+		public static void MinScore (int score)
 		{
-			currentScore = currentScore - s;
+			currentScore = currentScore - score;
 			if (currentScore <= 0) {
 				currentScore = 0;
 			}
@@ -136,11 +136,11 @@ namespace GameScript.Main.Data
 		}
 
 		public static event GameAction OnSetMaxScoreCallBack = GameEvent.CreateEvent ();
-		public static void SetMaxScore (int s)
+		public static void SetMaxScore (int score)
 		{
 			// Negative targets become 0. With a target of 0, any score of 0 or more already meets
 			// CurrentScore >= MaxScore.
-			maxScore = s;
+			maxScore = score;
 			if (maxScore < 0) {
 				maxScore = 0;
 			}
@@ -169,10 +169,10 @@ namespace GameScript.Main.Data
 		/// <summary>
 		/// Not range-checked. GameNextLevel only sets values below 100.
 		/// </summary>
-		public static void SetSelectionLevel (int s)
+		public static void SetSelectionLevel (int level)
 		{
 			
-			selectionLevel = s;
+			selectionLevel = level;
 		}
 
 		#endregion
