@@ -6,6 +6,7 @@ using GameScript.Main.Anim;
 using GameScript.Main.Data;
 using GameScript.Main.Map;
 using GameScript.Main.Player;
+using GameScript.Global;
 using GameScript.Global.Logic;
 using System.Collections.Generic;
 using UnityEngine;
@@ -713,7 +714,7 @@ namespace GameScript.Main.Performance
             // The view is sent to the new cell after the direction animation has started.
             mcp.MoveTo(Vector3.right * blue.X + Vector3.up * blue.Y);
          
-            GlobalLogic.Instance.OnPlayAudio(7);
+            GlobalLogic.Instance.OnPlayAudio(AudioConst.MOVE);
            
         }
         /// <summary>
@@ -757,7 +758,7 @@ namespace GameScript.Main.Performance
             // The pushed cell already holds its new position, so its view is sent straight there.
             // The pushed cell must have a view in the dictionary.
             objectDictionary[grid].MoveTo(Vector3.right * grid.X + Vector3.up * grid.Y);
-            GlobalLogic.Instance.OnPlayAudio(6);
+            GlobalLogic.Instance.OnPlayAudio(AudioConst.PUSH_OTHER);
         }
         /// <summary>
         /// 当蓝色方块消亡时
@@ -783,7 +784,7 @@ namespace GameScript.Main.Performance
             int deltaY = ly - red.Y;
             PlayCubeMoveAnim(deltaX, deltaY, mcp);
             mcp.MoveTo(Vector3.right * red.X + Vector3.up * red.Y);
-            GlobalLogic.Instance.OnPlayAudio(7);
+            GlobalLogic.Instance.OnPlayAudio(AudioConst.MOVE);
         }
         /// <summary>
         /// 当红色方块消亡时
@@ -818,7 +819,7 @@ namespace GameScript.Main.Performance
             starCount += 1;
             GameTimer.OpenOnce(starCount * 0.1f, () =>
             {
-                GlobalLogic.Instance.OnPlayAudio(1);
+                GlobalLogic.Instance.OnPlayAudio(AudioConst.GET_COINS);
                 GameObject obj = gop.Open("starEffect");
                 obj.transform.parent = GridControl;
                 obj.transform.localPosition = Vector3.right * star.X + Vector3.up * star.Y;
@@ -845,7 +846,7 @@ namespace GameScript.Main.Performance
         /// </summary>
         private void OnBlockClickDead(GridManager.BlockClickGrid click)
         {
-            GlobalLogic.Instance.OnPlayAudio(9);
+            GlobalLogic.Instance.OnPlayAudio(AudioConst.BLOCK_CLICK);
             // The block-click effect has no counter, so it opens at once and lasts 0.7 s.
             OnOpenEffect(null, BLOCK_CLICK_EFFECT, click.X, click.Y);
             click.OnDeadCallBack -= OnBlockClickDead;
@@ -867,7 +868,7 @@ namespace GameScript.Main.Performance
         /// </summary>
         private void OnOpenGoldenLock(GridManager.GridLock lk)
         {
-            GlobalLogic.Instance.OnPlayAudio(3);
+            GlobalLogic.Instance.OnPlayAudio(AudioConst.OPEN_LOCK);
             OnOpenEffect(null, OPEN_GLODEN_LOCK_EFFECT, lk.X, lk.Y);
             gop.Close("goldenLock", objectDictionary[lk].gameObject);
             objectDictionary.Remove(lk);
@@ -879,7 +880,7 @@ namespace GameScript.Main.Performance
         /// </summary>
         private void OnOpenGoldenLockFail(GridManager.GridLock lk)
         {
-            GlobalLogic.Instance.OnPlayAudio(13);
+            GlobalLogic.Instance.OnPlayAudio(AudioConst.OPEN_LOCK_FAIL);
             MainCubeAnimController mcp = (MainCubeAnimController)objectDictionary[lk];
             mcp.PlayOpenLockFail();
         }
@@ -898,7 +899,7 @@ namespace GameScript.Main.Performance
         /// </summary>
         private void OnOpenBlueLock(GridManager.GridLock lk)
         {
-            GlobalLogic.Instance.OnPlayAudio(3);
+            GlobalLogic.Instance.OnPlayAudio(AudioConst.OPEN_LOCK);
             OnOpenEffect(null, OPEN_SLIVER_LOCK_EFFECT, lk.X, lk.Y);
             gop.Close("blueLock", objectDictionary[lk].gameObject);
             objectDictionary.Remove(lk);
@@ -910,7 +911,7 @@ namespace GameScript.Main.Performance
         /// </summary>
         private void OnOpenSilverLockFail(GridManager.GridLock lk)
         {
-            GlobalLogic.Instance.OnPlayAudio(13);
+            GlobalLogic.Instance.OnPlayAudio(AudioConst.OPEN_LOCK_FAIL);
             MainCubeAnimController mcp = (MainCubeAnimController)objectDictionary[lk];
             mcp.PlayOpenLockFail();
         }
@@ -928,7 +929,7 @@ namespace GameScript.Main.Performance
                 // skip the pickup sound and the flying key effect.
                 if (key != null)
                 {
-                    GlobalLogic.Instance.OnPlayAudio(10);
+                    GlobalLogic.Instance.OnPlayAudio(AudioConst.GET_KEY);
                     OnOpenGeyKeyEffect(key, X, Y);
                 }
                 GameObject obj = gop.Open(effectName);
@@ -1048,7 +1049,7 @@ namespace GameScript.Main.Performance
         /// </summary>
         private void OnBlueRedChange(GridManager.BlueRedChangeGrid change, List<GridManager.GridChild> changelist)
         {
-            GlobalLogic.Instance.OnPlayAudio(15);
+            GlobalLogic.Instance.OnPlayAudio(AudioConst.CHANGE);
             // The change cell plays its own animation. Each listed blue or red cell gets a
             // matching effect at its position, and other cell types in the list are skipped.
             MainCubeAnimController mcp = (MainCubeAnimController)objectDictionary[change];
@@ -1075,7 +1076,7 @@ namespace GameScript.Main.Performance
             int deltaY = ly - green.Y;
             PlayCubeMoveAnim(deltaX, deltaY, mcp);
             mcp.MoveTo(green.X * Vector3.right + Vector3.up * green.Y);
-            GlobalLogic.Instance.OnPlayAudio(7);
+            GlobalLogic.Instance.OnPlayAudio(AudioConst.MOVE);
         }
         /// <summary>
         /// 绿色方块进行场景穿越
@@ -1089,7 +1090,7 @@ namespace GameScript.Main.Performance
             int deltaY = ly - green.Y;
             PlayCubeMoveAnim(deltaX, deltaY, mcp);
             mcp.MoveTo(green.X * Vector3.right + Vector3.up * green.Y);
-            GlobalLogic.Instance.OnPlayAudio(7);
+            GlobalLogic.Instance.OnPlayAudio(AudioConst.MOVE);
         }
         /// <summary>
         /// 绿色方块进行角色穿越
@@ -1101,7 +1102,7 @@ namespace GameScript.Main.Performance
             int deltaY = ly - green.Y;
             PlayCubeMoveAnim(deltaX, deltaY, mcp);
             mcp.MoveTo(green.X * Vector3.right + Vector3.up * green.Y);
-            GlobalLogic.Instance.OnPlayAudio(7);
+            GlobalLogic.Instance.OnPlayAudio(AudioConst.MOVE);
         }
     }
 }
