@@ -127,7 +127,7 @@ namespace GameScript.Main.GameEventControl
 		public void GameWin ()
 		{
 			//background sound
-			GlobalLogic.Instance.OnPlayAudio (12, 0);
+			GlobalLogic.Instance.OnPlayAudio (AudioConst.WIN, 0);
 			//停止用户移动事件
 			PlayerControl.Instance.SetCanInput (false);
 			//设置当前关卡为已通关状态
@@ -151,7 +151,7 @@ namespace GameScript.Main.GameEventControl
 		public void GameLose ()
 		{
 			//background sound
-			GlobalLogic.Instance.OnPlayAudio (2, 0);
+			GlobalLogic.Instance.OnPlayAudio (AudioConst.GAME_OVER, 0);
 
 			//停止用户移动事件
 			PlayerControl.Instance.SetCanInput (false);
@@ -208,7 +208,7 @@ namespace GameScript.Main.GameEventControl
 				GlobalAlertController.Instance.OnCloseAlertLoadScene ();
 				GameSceneManager.Load (2, 2);
 			} else {
-				GlobalLogic.Instance.OnPlayAudio (5, 0);
+				GlobalLogic.Instance.OnPlayAudio (AudioConst.BUTTON, 0);
 				GlobalLogic.Instance.NoEnoughEnergy ();
 			}
 		}

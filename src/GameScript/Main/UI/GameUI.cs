@@ -1,4 +1,5 @@
 using GameCode.Common;
+using GameScript.Global;
 using GameScript.Global.Logic;
 using GameScript.Main.GameEventControl;
 using GameScript.Main.Map;
@@ -50,7 +51,7 @@ namespace GameScript.Main.UI
 
         private void OnGameStart()
         {
-            GameMonoSingleton<GlobalLogic>.Instance.OnPlayAudio(16);
+            GameMonoSingleton<GlobalLogic>.Instance.OnPlayAudio(AudioConst.READY_START);
             LevelAndMove.Open();
             ReadyStart.Open();
             // After 2 s the ready prompt goes away and the key counts show up.

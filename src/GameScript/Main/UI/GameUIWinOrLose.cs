@@ -1,5 +1,6 @@
 using GameCode;
 using GameCode.Common;
+using GameScript.Global;
 using GameScript.Global.Logic;
 using GameScript.Main.Data;
 using GameScript.Main.Map;
@@ -45,7 +46,7 @@ namespace GameScript.Main.UI
             // Timing: background at 0, win panel and sound at 0.5 s, energy request at 0.75 s,
             // then OpenEnergy adds 0.3 s and 0.3 s more for the button.
             GameTimer.OpenOnce(0.5f, () => {
-                GameMonoSingleton<GlobalLogic>.Instance.OnPlayAudio(4);
+                GameMonoSingleton<GlobalLogic>.Instance.OnPlayAudio(AudioConst.ALERT);
                 Win.gameObject.SetActive(true);
                 WinAnim.Play("UIWin");
                 // Zero-padded to three digits, so level index 6 shows as "007".
@@ -73,7 +74,7 @@ namespace GameScript.Main.UI
                     // "Empty" first so the button animation restarts on every win.
                     BtnAnim.Play("Empty");
                     BtnAnim.Play("GetEnergyBtn");
-                    GameMonoSingleton<GlobalLogic>.Instance.OnPlayAudio(8);
+                    GameMonoSingleton<GlobalLogic>.Instance.OnPlayAudio(AudioConst.GET_ENERGY);
                 });
             });
         }
@@ -97,7 +98,7 @@ namespace GameScript.Main.UI
             Bg.gameObject.SetActive(true);
             BgAnim.Play("WinOrLoseBg");
             GameTimer.OpenOnce(0.5f, () => {
-                GameMonoSingleton<GlobalLogic>.Instance.OnPlayAudio(4);
+                GameMonoSingleton<GlobalLogic>.Instance.OnPlayAudio(AudioConst.ALERT);
                 Lose.gameObject.SetActive(true);
                 LoseAnim.Play("UILose");
             });
