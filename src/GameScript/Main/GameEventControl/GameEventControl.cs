@@ -56,7 +56,7 @@ namespace GameScript.Main.GameEventControl
 			//初始化轮询器
 			CreateTimer (TIMER_LENGHT);
 			//初始化全局ESC监听
-			GlobalESCController.Instance.SetOnEscControl (6);
+			GlobalESCController.Instance.SetOnEscControl (GlobalESCController.BACK_MAIN_MENU);
 		}
 
 		void OnDestroy ()
@@ -159,7 +159,7 @@ namespace GameScript.Main.GameEventControl
 			//抛出失败事件
 			OnGameLoseCallBack ();
 
-			GlobalESCController.Instance.SetOnEscControl (4);
+			GlobalESCController.Instance.SetOnEscControl (GlobalESCController.CHANGE_SCENE);
 		}
 
 		/// <summary>
@@ -194,7 +194,7 @@ namespace GameScript.Main.GameEventControl
 		/// </summary>
 		public void OpenLifeAlert ()
 		{
-			GlobalAlertController.Instance.OnOpenAlert (3, ResetGame);
+			GlobalAlertController.Instance.OnOpenAlert (GlobalAlertController.MAIN_ENERGY_ALERT, ResetGame);
 		}
 
 		/// <summary>
@@ -206,7 +206,7 @@ namespace GameScript.Main.GameEventControl
 			// stays open and only the sound and notice play.
 			if (GlobalLogic.Instance.isCanStartGame (5)) {
 				GlobalAlertController.Instance.OnCloseAlertLoadScene ();
-				GameSceneManager.Load (2, 2);
+				GameSceneManager.Load (GameConst.SCENE_MAIN, GameConst.SCENE_MAIN);
 			} else {
 				GlobalLogic.Instance.OnPlayAudio (AudioConst.BUTTON, 0);
 				GlobalLogic.Instance.NoEnoughEnergy ();
@@ -226,7 +226,7 @@ namespace GameScript.Main.GameEventControl
 		/// </summary>
 		public void BackToMainMenuAlert ()
 		{
-			GlobalAlertController.Instance.OnOpenAlert (5, BackToMainMenu);
+			GlobalAlertController.Instance.OnOpenAlert (GlobalAlertController.QUIT_LEVEL_ALERT, BackToMainMenu);
 		}
 
 		/// <summary>
@@ -234,7 +234,7 @@ namespace GameScript.Main.GameEventControl
 		/// </summary>
 		public void BackToMainMenu ()
 		{
-			GameSceneManager.Load (2, 1);
+			GameSceneManager.Load (GameConst.SCENE_MAIN, GameConst.SCENE_MAIN_MENU);
 		}
 
 		/// <summary>
@@ -252,7 +252,7 @@ namespace GameScript.Main.GameEventControl
 				BackToMainMenu ();
 			} else {
 				GameData.SetSelectionLevel (Level);
-				GameSceneManager.Load (2, 2);
+				GameSceneManager.Load (GameConst.SCENE_MAIN, GameConst.SCENE_MAIN);
 			}
 			// The ad request runs on both branches, after the scene load is requested.
 			TG.TGInterface.Instance.ShowStaticPictureAD();
