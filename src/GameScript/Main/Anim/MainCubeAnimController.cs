@@ -1,3 +1,4 @@
+using GameScript.Main.Map;
 using GameScript.Main.Performance;
 using UnityEngine;
 
@@ -11,23 +12,23 @@ namespace GameScript.Main.Anim
         public Animator SelfAnim;
 
         /// <summary>
-        /// 0 上，1 下，2 左，3 右
+        /// GridManager.DIRECTION_UP 上，DIRECTION_DOWN 下，DIRECTION_LEFT 左，DIRECTION_RIGHT 右
         /// </summary>
         public void PlayMoveAnim(int dir)
         {
-            if (dir == 0)
+            if (dir == GridManager.DIRECTION_UP)
             {
                 SelfAnim.Play("MoveUp", 0, 0);
             }
-            else if (dir == 1)
+            else if (dir == GridManager.DIRECTION_DOWN)
             {
                 SelfAnim.Play("MoveDown", 0, 0);
             }
-            else if (dir == 2)
+            else if (dir == GridManager.DIRECTION_LEFT)
             {
                 SelfAnim.Play("MoveLeft", 0, 0);
             }
-            else if (dir == 3)
+            else if (dir == GridManager.DIRECTION_RIGHT)
             {
                 SelfAnim.Play("MoveRight", 0, 0);
             }

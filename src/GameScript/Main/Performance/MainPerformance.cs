@@ -171,31 +171,30 @@ namespace GameScript.Main.Performance
         private void OpenHint(int dir, GridManager.GridChild grid)
         {
             // Blue and red cells show an arrow only when the neighbour in that direction exists.
-            // Direction 0 is up, 1 down, 2 left, 3 right, and 4 marks the touched cell itself.
             if (grid is GridManager.BlueGrid || grid is GridManager.RedGrid)
             {
                 GridManager.GridChild goalGrid = null;
-                if (dir == 0)
+                if (dir == GridManager.DIRECTION_UP)
                 {
                     goalGrid = grid.Up;
                 }
-                else if (dir == 1)
+                else if (dir == GridManager.DIRECTION_DOWN)
                 {
                     goalGrid = grid.Down;
                 }
-                else if (dir == 3)
+                else if (dir == GridManager.DIRECTION_RIGHT)
                 {
                     goalGrid = grid.Right;
                 }
-                else if (dir == 2)
+                else if (dir == GridManager.DIRECTION_LEFT)
                 {
                     goalGrid = grid.Left;
                 }
-                else if (dir == 4)
+                else if (dir == GridManager.DIRECTION_SELF)
                 {
                     goalGrid = grid;
                 }
-                // Any dir outside 0 to 4 leaves goalGrid null, so nothing is opened for it.
+                // Any other dir leaves goalGrid null, so nothing is opened for it.
                 bool open = false;
                 if (goalGrid != null)
                 {
@@ -204,23 +203,23 @@ namespace GameScript.Main.Performance
                 if (open)
                 {
                     GameObject obj = null;
-                    if (dir == 0)
+                    if (dir == GridManager.DIRECTION_UP)
                     {
                         obj = gop.Open("au");
                     }
-                    else if (dir == 1)
+                    else if (dir == GridManager.DIRECTION_DOWN)
                     {
                         obj = gop.Open("ad");
                     }
-                    else if (dir == 2)
+                    else if (dir == GridManager.DIRECTION_LEFT)
                     {
                         obj = gop.Open("al");
                     }
-                    else if (dir == 3)
+                    else if (dir == GridManager.DIRECTION_RIGHT)
                     {
                         obj = gop.Open("ar");
                     }
-                    else if (dir == 4)
+                    else if (dir == GridManager.DIRECTION_SELF)
                     {
                         obj = gop.Open("hint");
                     }
@@ -229,25 +228,25 @@ namespace GameScript.Main.Performance
                     obj.transform.SetParent(GridControl);
                     obj.transform.localPosition = goalGrid.X * Vector3.right + goalGrid.Y * Vector3.up;
                     MainHintPerformance mhp = obj.GetComponent<MainHintPerformance>();
-                    if (dir == 0)
+                    if (dir == GridManager.DIRECTION_UP)
                     {
                         // GopName records the pool key so that CloseHint can return each hint to
                         // the pool it came from.
                         mhp.GopName = "au";
                     }
-                    else if (dir == 1)
+                    else if (dir == GridManager.DIRECTION_DOWN)
                     {
                         mhp.GopName = "ad";
                     }
-                    else if (dir == 2)
+                    else if (dir == GridManager.DIRECTION_LEFT)
                     {
                         mhp.GopName = "al";
                     }
-                    else if (dir == 3)
+                    else if (dir == GridManager.DIRECTION_RIGHT)
                     {
                         mhp.GopName = "ar";
                     }
-                    else if (dir == 4)
+                    else if (dir == GridManager.DIRECTION_SELF)
                     {
                         mhp.GopName = "hint";
                     }
@@ -280,37 +279,37 @@ namespace GameScript.Main.Performance
                     open = false;
                 }
                 // px and py are the target cell, offset by one in the chosen direction. For
-                // example, a green cell at (2,3) with dir 2 puts the left arrow at (1,3).
+                // example, a green cell at (2,3) with DIRECTION_LEFT puts the left arrow at (1,3).
                 int px = 0;
                 int py = 0;
                 if (open)
                 {
                     GameObject obj = null;
-                    if (dir == 0)
+                    if (dir == GridManager.DIRECTION_UP)
                     {
                         px = grid.X;
                         py = grid.Y + 1;
                         obj = gop.Open("au");
                     }
-                    else if (dir == 1)
+                    else if (dir == GridManager.DIRECTION_DOWN)
                     {
                         px = grid.X;
                         py = grid.Y - 1;
                         obj = gop.Open("ad");
                     }
-                    else if (dir == 2)
+                    else if (dir == GridManager.DIRECTION_LEFT)
                     {
                         px = grid.X - 1;
                         py = grid.Y;
                         obj = gop.Open("al");
                     }
-                    else if (dir == 3)
+                    else if (dir == GridManager.DIRECTION_RIGHT)
                     {
                         px = grid.X + 1;
                         py = grid.Y;
                         obj = gop.Open("ar");
                     }
-                    else if (dir == 4)
+                    else if (dir == GridManager.DIRECTION_SELF)
                     {
                         px = grid.X;
                         py = grid.Y;
@@ -319,23 +318,23 @@ namespace GameScript.Main.Performance
                     obj.transform.SetParent(GridControl);
                     obj.transform.localPosition = px * Vector3.right + py * Vector3.up;
                     MainHintPerformance mhp = obj.GetComponent<MainHintPerformance>();
-                    if (dir == 0)
+                    if (dir == GridManager.DIRECTION_UP)
                     {
                         mhp.GopName = "au";
                     }
-                    else if (dir == 1)
+                    else if (dir == GridManager.DIRECTION_DOWN)
                     {
                         mhp.GopName = "ad";
                     }
-                    else if (dir == 2)
+                    else if (dir == GridManager.DIRECTION_LEFT)
                     {
                         mhp.GopName = "al";
                     }
-                    else if (dir == 3)
+                    else if (dir == GridManager.DIRECTION_RIGHT)
                     {
                         mhp.GopName = "ar";
                     }
-                    else if (dir == 4)
+                    else if (dir == GridManager.DIRECTION_SELF)
                     {
                         mhp.GopName = "hint";
                     }
@@ -684,11 +683,11 @@ namespace GameScript.Main.Performance
         {
             // All five directions are tried in turn. OpenHint decides which of them actually show,
             // and non-coloured cells show nothing.
-            OpenHint(0, grid);
-            OpenHint(1, grid);
-            OpenHint(2, grid);
-            OpenHint(3, grid);
-            OpenHint(4, grid);
+            OpenHint(GridManager.DIRECTION_UP, grid);
+            OpenHint(GridManager.DIRECTION_DOWN, grid);
+            OpenHint(GridManager.DIRECTION_LEFT, grid);
+            OpenHint(GridManager.DIRECTION_RIGHT, grid);
+            OpenHint(GridManager.DIRECTION_SELF, grid);
         }
         /// <summary>
         /// 当玩家离开了格子
@@ -707,7 +706,7 @@ namespace GameScript.Main.Performance
             MainCubeAnimController mcp = (MainCubeAnimController)objectDictionary[blue];
 
             // lx and ly are the position before the move, and blue.X/Y the position after it. A
-            // move from (4,2) to (3,2) gives deltaX 1, which plays animation 2.
+            // move from (4,2) to (3,2) gives deltaX 1, which plays the DIRECTION_LEFT animation.
             int deltaX = lx - blue.X;
             int deltaY = ly - blue.Y;
             PlayCubeMoveAnim(deltaX, deltaY, mcp);
@@ -724,28 +723,28 @@ namespace GameScript.Main.Performance
         {
             // Only straight moves play an animation; a move where both deltas are non-zero plays
             // none, though the view is still moved. Negative deltaX, meaning a move to the right,
-            // plays 3, and positive deltaX plays 2. Negative deltaY, meaning a move upward, plays
-            // 0, and positive deltaY plays 1.
+            // plays DIRECTION_RIGHT, and positive deltaX plays DIRECTION_LEFT. Negative deltaY,
+            // meaning a move upward, plays DIRECTION_UP, and positive deltaY plays DIRECTION_DOWN.
             if (deltaY == 0)
             {
                 if (deltaX < 0)
                 {
-                    cubeAnim.PlayMoveAnim(3);
+                    cubeAnim.PlayMoveAnim(GridManager.DIRECTION_RIGHT);
                 }
                 else if (deltaX > 0)
                 {
-                    cubeAnim.PlayMoveAnim(2);
+                    cubeAnim.PlayMoveAnim(GridManager.DIRECTION_LEFT);
                 }
             }
             if (deltaX == 0)
             {
                 if (deltaY < 0)
                 {
-                    cubeAnim.PlayMoveAnim(0);
+                    cubeAnim.PlayMoveAnim(GridManager.DIRECTION_UP);
                 }
                 else if (deltaY > 0)
                 {
-                    cubeAnim.PlayMoveAnim(1);
+                    cubeAnim.PlayMoveAnim(GridManager.DIRECTION_DOWN);
                 }
             }
         }
