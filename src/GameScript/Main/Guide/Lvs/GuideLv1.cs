@@ -74,8 +74,8 @@ namespace GameScript.Main.Guide.Lvs
             base.TouchToOther(finger);
             ShowGuide(Name, UP);
             GameMonoSingleton<GridManager>.Instance.SetGridControlTrigger(2, 2, true);
-            // 0 is UP, matching the upward hint shown above.
-            GameMonoSingleton<PlayerControl>.Instance.SetOnlyDirection(0);
+            // DIRECTION_UP matches the upward hint shown above.
+            GameMonoSingleton<PlayerControl>.Instance.SetOnlyDirection(DIRECTION_UP);
             GameMonoSingleton<GameFingerInput>.Instance.OnTouchLeaveCallBack -= TouchToOther;
         }
     }

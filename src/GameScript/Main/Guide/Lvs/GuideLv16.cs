@@ -22,7 +22,7 @@ namespace GameScript.Main.Guide.Lvs
             GameMonoSingleton<GridManager>.Instance.SetGridMoveTrigger(true);
             GameMonoSingleton<GridManager>.Instance.SetGridControlTrigger(2,0,true);
             ((GridLock)GameMonoSingleton<GridManager>.Instance.Map[2, 5].Load).CloseControl();
-            GameMonoSingleton<PlayerControl>.Instance.SetOnlyDirection(0);
+            GameMonoSingleton<PlayerControl>.Instance.SetOnlyDirection(DIRECTION_UP);
             
         }
         protected override void ShowGuide(string name, int modeIndex)

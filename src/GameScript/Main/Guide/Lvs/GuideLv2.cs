@@ -19,8 +19,8 @@ namespace GameScript.Main.Guide.Lvs
             guideNum = 0;
             ShowGuide(Name, LEFT);
             GameMonoSingleton<GridManager>.Instance.SetGridControlTrigger(3, 2, true);
-            // 2 is LEFT, the only direction allowed until the push.
-            GameMonoSingleton<PlayerControl>.Instance.SetOnlyDirection(2);
+            // DIRECTION_LEFT is the only direction allowed until the push.
+            GameMonoSingleton<PlayerControl>.Instance.SetOnlyDirection(DIRECTION_LEFT);
         }
         protected override void ShowGuide(string name, int modeIndex)
         {

@@ -19,8 +19,8 @@ namespace GameScript.Main.Guide.Lvs
             guideNum = 0;
             ShowGuide(Name, LEFT);
             GameMonoSingleton<GridManager>.Instance.SetGridControlTrigger(1, 1, true);
-            // 2 is LEFT, matching the first hint.
-            GameMonoSingleton<PlayerControl>.Instance.SetOnlyDirection(2);
+            // DIRECTION_LEFT matches the first hint.
+            GameMonoSingleton<PlayerControl>.Instance.SetOnlyDirection(DIRECTION_LEFT);
         }
         protected override void ShowGuide(string name, int modeIndex)
         {

@@ -22,7 +22,7 @@ namespace GameScript.Main.Guide.Lvs
             GameMonoSingleton<GridManager>.Instance.SetGridControlTrigger(4, 4, true);
             // 3,4 is locked so only the block at 4,4 responds to the first left swipe.
             GameMonoSingleton<GridManager>.Instance.SetGridControlTrigger(3, 4, false);
-            GameMonoSingleton<PlayerControl>.Instance.SetOnlyDirection(2);
+            GameMonoSingleton<PlayerControl>.Instance.SetOnlyDirection(DIRECTION_LEFT);
         }
         protected override void ShowGuide(string name, int modeIndex)
         {

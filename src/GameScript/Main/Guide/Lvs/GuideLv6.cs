@@ -18,8 +18,8 @@ namespace GameScript.Main.Guide.Lvs
             guideNum = 0;
             ShowGuide(Name, DOWN);
             GameMonoSingleton<GridManager>.Instance.SetGridControlTrigger(2,6,true);
-            // 1 is DOWN, matching the hint.
-            GameMonoSingleton<PlayerControl>.Instance.SetOnlyDirection(1);
+            // DIRECTION_DOWN matches the hint.
+            GameMonoSingleton<PlayerControl>.Instance.SetOnlyDirection(DIRECTION_DOWN);
         }
         protected override void ShowGuide(string name, int modeIndex)
         {

@@ -19,8 +19,8 @@ namespace GameScript.Main.Guide.Lvs
             ShowGuide(Name, RIGHT);
             GameMonoSingleton<GridManager>.Instance.SetGridControlTrigger(1, 4, true);
             GameMonoSingleton<GridManager>.Instance.SetGridControlTrigger(2, 4, false);
-            // 3 is RIGHT, matching the hint.
-            GameMonoSingleton<PlayerControl>.Instance.SetOnlyDirection(3);
+            // DIRECTION_RIGHT matches the hint.
+            GameMonoSingleton<PlayerControl>.Instance.SetOnlyDirection(DIRECTION_RIGHT);
         }
         protected override void ShowGuide(string name, int modeIndex)
         {

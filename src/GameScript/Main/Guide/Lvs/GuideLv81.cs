@@ -20,9 +20,9 @@ namespace GameScript.Main.Guide.Lvs
             guideNum = 0;
             // Runs step 0 through the ShowGuide override, so the move callback on (2,2) is hooked
             // before the player can act.
-            ShowGuide(Name, 1);
+            ShowGuide(Name, DOWN);
 
-            GameCode.Common.GameMonoSingleton<PlayerControl>.Instance.SetOnlyDirection(1);
+            GameCode.Common.GameMonoSingleton<PlayerControl>.Instance.SetOnlyDirection(DIRECTION_DOWN);
             GameCode.Common.GameMonoSingleton<GridManager>.Instance.SetGridControlTrigger(2, 5, false);
             GameCode.Common.GameMonoSingleton<GridManager>.Instance.SetGridControlTrigger(2, 2, true);
         }
@@ -62,11 +62,11 @@ namespace GameScript.Main.Guide.Lvs
             base.GreenMoveDown(lx, ly, green);
             // Showing the hint first advances guideNum to step 1 and hooks the cross-scene
             // callback before the triggers change.
-            ShowGuide(Name, 1);
+            ShowGuide(Name, DOWN);
 
             GameCode.Common.GameMonoSingleton<GridManager>.Instance.SetGridControlTrigger(2, 5, false);
             GameCode.Common.GameMonoSingleton<GridManager>.Instance.SetGridControlTrigger(2, 1, true);
-            GameCode.Common.GameMonoSingleton<PlayerControl>.Instance.SetOnlyDirection(1);
+            GameCode.Common.GameMonoSingleton<PlayerControl>.Instance.SetOnlyDirection(DIRECTION_DOWN);
             // Unsubscribing keeps later moves of this tile from rerunning the step and advancing
             // guideNum again.
             green.OnMoveCallBack -= GreenMoveDown;
@@ -75,7 +75,7 @@ namespace GameScript.Main.Guide.Lvs
         protected override void GreenCrossSceneDown(int lx, int ly, GreenGrid green)
         {
             base.GreenCrossSceneDown(lx, ly, green);
-            ShowGuide(Name, 1);
+            ShowGuide(Name, DOWN);
             GameCode.Common.GameMonoSingleton<GridManager>.Instance.SetGridControlTrigger(2, 5, true);
             GameCode.Common.GameMonoSingleton<GridManager>.Instance.SetGridControlTrigger(2, 0, true);
             // -1 lifts the direction lock once the final step is done.

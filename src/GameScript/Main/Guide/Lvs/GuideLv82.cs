@@ -18,9 +18,9 @@ namespace GameScript.Main.Guide.Lvs
             base.Init();
             guideNum = 0;
            // Runs step 0 through the override, which hooks the cross-scene callback on (2,4).
-           ShowGuide(Name, 0);
+           ShowGuide(Name, UP);
 
-            GameCode.Common.GameMonoSingleton<PlayerControl>.Instance.SetOnlyDirection(0);
+            GameCode.Common.GameMonoSingleton<PlayerControl>.Instance.SetOnlyDirection(DIRECTION_UP);
             GameCode.Common.GameMonoSingleton<GridManager>.Instance.SetGridControlTrigger(2, 4, true);
 
         }
@@ -47,7 +47,7 @@ namespace GameScript.Main.Guide.Lvs
         {
             base.GreenCrossSceneUp(lx, ly, green);
             // guideNum is already 1 here, so this only shows the hint and hooks nothing new.
-            ShowGuide(Name, 0);
+            ShowGuide(Name, UP);
             GameCode.Common.GameMonoSingleton<GridManager>.Instance.SetGridControlTrigger(2, 6, true);
             GameCode.Common.GameMonoSingleton<PlayerControl>.Instance.SetOnlyDirection(-1);
             // Unsubscribing stops a second crossing from rerunning this step.
