@@ -43,35 +43,35 @@ namespace GameScript.Main.UI
         /// </summary>
         private void OnBlueKeyMin()
         {
-            UpdateGoldenKeyNumber();
+            UpdateKeyNumbers();
         }
 
         private void OnBlueKeySet()
         {
-            UpdateGoldenKeyNumber();
+            UpdateKeyNumbers();
         }
 
         private void OnBlueKeyAdd()
         {
-            UpdateGoldenKeyNumber();
+            UpdateKeyNumbers();
         }
 
         private void OnGoldenKeySet()
         {
-            UpdateGoldenKeyNumber();
+            UpdateKeyNumbers();
         }
 
         private void OnGoldenKeyAdd()
         {
-            UpdateGoldenKeyNumber();
+            UpdateKeyNumbers();
         }
 
         private void OnGoldenKeyMin()
         {
-            UpdateGoldenKeyNumber();
+            UpdateKeyNumbers();
         }
 
-        private void UpdateGoldenKeyNumber()
+        private void UpdateKeyNumbers()
         {
             // Two-digit format: 3 shows as "03".
             GoldenKeyNumberLabel.text = GameData.GoldenKey.ToString("00");
@@ -130,7 +130,7 @@ namespace GameScript.Main.UI
                 BlueKeyRoot.gameObject.SetActive(true);
             }
             
-            UpdateGoldenKeyNumber();
+            UpdateKeyNumbers();
         }
 
         public void CloseKey()
