@@ -43,7 +43,7 @@ namespace GameScript.Main.Guide
         /// <summary>
         /// Children of targetRoot in sibling order; each child is one tutorial step's highlight.
         /// </summary>
-        private List<GameObject> r;
+        private List<GameObject> steps;
 
         /// <summary>
         /// Hole corners in this graphic's local space; both zero means no hole, and the mesh is
@@ -64,10 +64,10 @@ namespace GameScript.Main.Guide
         public Animator FingerAnim, ClickAnim;
 
         /// <summary>
-        /// nowIndex is the shown child of targetRoot, totalIndex the child count captured on the
+        /// stepIndex is the shown child of targetRoot, stepCount the child count captured on the
         /// first call.
         /// </summary>
-        private int nowIndex, totalIndex;
+        private int stepIndex, stepCount;
 
         /// <summary>
         /// 定位目标
@@ -83,35 +83,35 @@ namespace GameScript.Main.Guide
             if (targetRoot == null)
             {
                 targetRoot = target;
-                totalIndex = target.childCount;
-                if (r == null)
+                stepCount = target.childCount;
+                if (steps == null)
                 {
-                    r = new List<GameObject>();
+                    steps = new List<GameObject>();
                 }
-                // A container with zero children would make the index into r fail, so each
+                // A container with zero children would make the index into steps fail, so each
                 // container needs at least one step child.
-                for (int i = 0; i < totalIndex; i++)
+                for (int i = 0; i < stepCount; i++)
                 {
-                    r.Add(target.GetChild(i).gameObject);
+                    steps.Add(target.GetChild(i).gameObject);
                 }
-                nowIndex = 0;
-                SetTargetRefreshView(nowIndex, modeIndex);
+                stepIndex = 0;
+                SetTargetRefreshView(stepIndex, modeIndex);
             }
             else 
             {
                 // Past the last child the whole guide closes: container hidden, list emptied and
                 // this overlay deactivated, so the next call starts over with a new container.
-                if (nowIndex < totalIndex - 1)
+                if (stepIndex < stepCount - 1)
                 {
-                    CloseView(nowIndex);
-                    nowIndex++;
-                    SetTargetRefreshView(nowIndex, modeIndex);
+                    CloseView(stepIndex);
+                    stepIndex++;
+                    SetTargetRefreshView(stepIndex, modeIndex);
                 }
                 else
                 {
                     targetRoot.gameObject.SetActive(false);
                     targetRoot = null;
-                    r.Clear();
+                    steps.Clear();
                     gameObject.SetActive(false);
                 }
             }
@@ -134,7 +134,7 @@ namespace GameScript.Main.Guide
 
         void CloseView(int i)
         {
-            r[i].gameObject.SetActive(false);
+            steps[i].gameObject.SetActive(false);
         }
         /// <summary>
         /// The child is activated before its RectTransform is measured because RefreshView treats
@@ -142,8 +142,8 @@ namespace GameScript.Main.Guide
         /// </summary>
         void SetTargetRefreshView(int i, int modeIndex)
         {
-            r[i].gameObject.SetActive(true);
-            targetItem = r[i].GetComponent<RectTransform>();
+            steps[i].gameObject.SetActive(true);
+            targetItem = steps[i].GetComponent<RectTransform>();
             RefreshView();
             GuideShowMode(modeIndex);
         }
@@ -152,9 +152,9 @@ namespace GameScript.Main.Guide
        /// Values outside 0 to 5 show no pointer at all; the mode numbers match GuideManager's
        /// constants.
        /// </summary>
-       void GuideShowMode(int i)
+       void GuideShowMode(int modeIndex)
         {
-            switch (i)
+            switch (modeIndex)
             {
                 case UP:
                     Finger.gameObject.SetActive(true);
