@@ -56,16 +56,16 @@ namespace GameScript.Main.Guide
         protected virtual void ShowGuide(string name, int modeIndex)
         {
             // Find returns null for an unknown name, so Name must match a direct child of Lvs.
-            var g = Lvs.Find(name).GetComponent<RectTransform>();
+            var target = Lvs.Find(name).GetComponent<RectTransform>();
             // The overlay deactivates itself after its last step, so it is reactivated before each
             // showing.
             if (!GuideController.gameObject.activeSelf) 
             {
                 GuideController.gameObject.SetActive(true);
             }
-            GuideController.SetTarget(g,modeIndex);
+            GuideController.SetTarget(target,modeIndex);
         }
-        protected virtual void NextGuide(int num)
+        protected virtual void NextGuide(int step)
         {
 
         }

@@ -35,10 +35,10 @@ namespace GameScript.Main.Guide.Lvs
                 guideNum++;
             }
         }
-        protected override void NextGuide(int num)
+        protected override void NextGuide(int step)
         {
-            base.NextGuide(num);
-            switch (num)
+            base.NextGuide(step);
+            switch (step)
             {
                 case 0:
                     GameMonoSingleton<GameFingerInput>.Instance.OnTouchLeaveCallBack += TouchToTouch;

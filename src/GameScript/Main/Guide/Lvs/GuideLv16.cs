@@ -34,10 +34,10 @@ namespace GameScript.Main.Guide.Lvs
                 guideNum++;
             }
         }
-        protected override void NextGuide(int num)
+        protected override void NextGuide(int step)
         {
-            base.NextGuide(num);
-            switch (num)
+            base.NextGuide(step);
+            switch (step)
             {
                 // Step 0 watches the blue block at 2,0, the cell unlocked in Init.
                 case 0:

@@ -31,10 +31,10 @@ namespace GameScript.Main.Guide.Lvs
                 guideNum++;
             }
         }
-        protected override void NextGuide(int num)
+        protected override void NextGuide(int step)
         {
-            base.NextGuide(num);
-            switch (num)
+            base.NextGuide(step);
+            switch (step)
             {
                 case 0:
                     ((BlueRedChangeGrid)GameMonoSingleton<GridManager>.Instance.Map[2, 4].Load).OnChangeCallBack += BlueRedChange;

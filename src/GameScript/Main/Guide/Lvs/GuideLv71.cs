@@ -30,10 +30,10 @@ namespace GameScript.Main.Guide.Lvs
                 guideNum++;
             }
         }
-        protected override void NextGuide(int num)
+        protected override void NextGuide(int step)
         {
-            base.NextGuide(num);
-            switch (num)
+            base.NextGuide(step);
+            switch (step)
             {
                 case 0:
                     ((BlockClickGrid)GameMonoSingleton<GridManager>.Instance.Map[0, 4].Load).OnDeadCallBack += BlockClickDead;

@@ -38,10 +38,10 @@ namespace GameScript.Main.Guide.Lvs
             }
         }
 
-        protected override void NextGuide(int num)
+        protected override void NextGuide(int step)
         {
-            base.NextGuide(num);
-            switch (num)
+            base.NextGuide(step);
+            switch (step)
             {
                 case 0:
                     {

@@ -34,11 +34,11 @@ namespace GameScript.Main.Guide.Lvs
             }
         }
 
-        protected override void NextGuide(int num)
+        protected override void NextGuide(int step)
         {
-            base.NextGuide(num);
+            base.NextGuide(step);
             // Only step 0 exists; other step numbers add no handler.
-            if (num == 0)
+            if (step == 0)
             {
                 ((GreenGrid)GameCode.Common.GameMonoSingleton<GridManager>.Instance.Map[2, 4].Load).OnCrossSceneCallBack += GreenCrossSceneUp;
             }
