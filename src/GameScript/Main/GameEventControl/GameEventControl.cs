@@ -131,12 +131,12 @@ namespace GameScript.Main.GameEventControl
 			//停止用户移动事件
 			PlayerControl.Instance.SetCanInput (false);
 			//设置当前关卡为已通关状态
-			int Level = GameData.SelectionLevel + 1;
-			if (Level >= 100) {
-				Level = 99;
+			int nextLevel = GameData.SelectionLevel + 1;
+			if (nextLevel >= 100) {
+				nextLevel = 99;
 			}
-			GameData.LevelMessages [Level].Star = 0;
-			GameData.LevelMessages [Level].Status = 1;
+			GameData.LevelMessages [nextLevel].Star = 0;
+			GameData.LevelMessages [nextLevel].Status = 1;
 			// Progress is persisted right away, so the unlock survives even if the player quits
 			// before pressing next.
 			LoadingFileLevel.Instance.Save ();
@@ -184,9 +184,9 @@ namespace GameScript.Main.GameEventControl
 		/// <summary>
 		/// 增加积分
 		/// </summary>
-		public void AddScore (int s)
+		public void AddScore (int score)
 		{
-			GameData.AddScore (s);
+			GameData.AddScore (score);
 		}
 
 		/// <summary>
@@ -247,11 +247,11 @@ namespace GameScript.Main.GameEventControl
 
 			// Past the last level (100 or more) the player goes back to the main menu instead of
 			// loading a new level.
-			int Level = GameData.SelectionLevel + 1;
-			if (Level >= 100) {
+			int nextLevel = GameData.SelectionLevel + 1;
+			if (nextLevel >= 100) {
 				BackToMainMenu ();
 			} else {
-				GameData.SetSelectionLevel (Level);
+				GameData.SetSelectionLevel (nextLevel);
 				GameSceneManager.Load (GameConst.SCENE_MAIN, GameConst.SCENE_MAIN);
 			}
 			// The ad request runs on both branches, after the scene load is requested.
