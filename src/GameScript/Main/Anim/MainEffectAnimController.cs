@@ -16,7 +16,7 @@ namespace GameScript.Main.Anim{
         public float UpdateTime;
 
         private float delayTime;
-        private float updateTime;
+        private float frameTimer;
         // The last wait picked after a run.
         private float waitTime;
 
@@ -47,18 +47,18 @@ namespace GameScript.Main.Anim{
                 if (delayTime<=0)
                 {
                     isPlayAnim=true;
-                    updateTime=UpdateTime;
+                    frameTimer=UpdateTime;
                     spriteIndex=0;
                 }
             }
             if (isPlayAnim)
             {
-                // Each frame is shown once updateTime runs out. So frame 0 also appears only after
+                // Each frame is shown once frameTimer runs out. So frame 0 also appears only after
                 // one UpdateTime.
-                if (updateTime>0)
+                if (frameTimer>0)
                 {
-                    updateTime-=Time.deltaTime;
-                    if (updateTime<=0)
+                    frameTimer-=Time.deltaTime;
+                    if (frameTimer<=0)
                     {
                         if (SelfSprite==null)
                         {
@@ -71,7 +71,7 @@ namespace GameScript.Main.Anim{
                         {
                             spriteIndex++;
                             delayTime=0f;
-                            updateTime=UpdateTime;
+                            frameTimer=UpdateTime;
                             isPlayAnim=true;
                         }else{
                             isPlayAnim=false;
