@@ -86,10 +86,9 @@ namespace GameScript.Main.GameEventControl
 		public void GameStart ()
 		{
 			//扣除游戏能量
-			int energyNumber = GameData.ConsumeEnergy;
 			// Energy is spent and saved before the map is built, so it is already gone even if
 			// setup fails later.
-			GlobalLogic.Instance.OnMinEnergyNum (energyNumber);
+			GlobalLogic.Instance.OnMinEnergyNum (GameData.ConsumeEnergy);
 			//保存能量
 			PlayerEnergyFile.Instance.Save (GameData.Energy);
 			//构建地图
