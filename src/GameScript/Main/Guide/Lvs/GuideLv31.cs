@@ -7,7 +7,7 @@ using static GameScript.Main.Map.GridManager;
 namespace GameScript.Main.Guide.Lvs
 {
     /// <summary>
-    /// Level 3-1: left move at 1,1, then one touch release, then a tap hint with movement
+    /// Level 31: left move at 1,1, then one touch release, then a tap hint with movement
     /// unrestricted.
     /// </summary>
     public class GuideLv31 : GuideManager

@@ -7,7 +7,7 @@ using static GameScript.Main.Map.GridManager;
 namespace GameScript.Main.Guide.Lvs
 {
     /// <summary>
-    /// Level 5-1: tap the swap cell at 2,4, then unlock 0,7 and 4,6.
+    /// Level 51: tap the swap cell at 2,4, then unlock 0,7 and 4,6.
     /// </summary>
     public class GuideLv51 : GuideManager
     {

@@ -6,7 +6,7 @@ using static GameScript.Main.Map.GridManager;
 namespace GameScript.Main.Guide.Lvs
 {
     /// <summary>
-    /// Level 9-1: clear the tap block at 0,4, then unlock 0,5 and 1,0.
+    /// Level 71: clear the tap block at 0,4, then unlock 0,5 and 1,0.
     /// </summary>
     public class GuideLv71 : GuideManager
     {
