@@ -56,7 +56,7 @@ namespace GameScript.Main.GameEventControl
 			//初始化轮询器
 			CreateTimer (TIMER_LENGHT);
 			//初始化全局ESC监听
-			GlobalESCController.Instance.SetOnEscControl (6);
+			GlobalESCController.Instance.SetOnEscControl (GlobalESCController.BACK_MAIN_MENU);
 		}
 
 		void OnDestroy ()
@@ -86,10 +86,9 @@ namespace GameScript.Main.GameEventControl
 		public void GameStart ()
 		{
 			//扣除游戏能量
-			int energyNumber = GameData.ConsumeEnergy;
 			// Energy is spent and saved before the map is built, so it is already gone even if
 			// setup fails later.
-			GlobalLogic.Instance.OnMinEnergyNum (energyNumber);
+			GlobalLogic.Instance.OnMinEnergyNum (GameData.ConsumeEnergy);
 			//保存能量
 			PlayerEnergyFile.Instance.Save (GameData.Energy);
 			//构建地图
@@ -127,16 +126,16 @@ namespace GameScript.Main.GameEventControl
 		public void GameWin ()
 		{
 			//background sound
-			GlobalLogic.Instance.OnPlayAudio (12, 0);
+			GlobalLogic.Instance.OnPlayAudio (AudioConst.WIN, 0);
 			//停止用户移动事件
 			PlayerControl.Instance.SetCanInput (false);
 			//设置当前关卡为已通关状态
-			int Level = GameData.SelectionLevel + 1;
-			if (Level >= 100) {
-				Level = 99;
+			int nextLevel = GameData.SelectionLevel + 1;
+			if (nextLevel >= 100) {
+				nextLevel = 99;
 			}
-			GameData.LevelMessages [Level].Star = 0;
-			GameData.LevelMessages [Level].Status = 1;
+			GameData.LevelMessages [nextLevel].Star = 0;
+			GameData.LevelMessages [nextLevel].Status = 1;
 			// Progress is persisted right away, so the unlock survives even if the player quits
 			// before pressing next.
 			LoadingFileLevel.Instance.Save ();
@@ -151,7 +150,7 @@ namespace GameScript.Main.GameEventControl
 		public void GameLose ()
 		{
 			//background sound
-			GlobalLogic.Instance.OnPlayAudio (2, 0);
+			GlobalLogic.Instance.OnPlayAudio (AudioConst.GAME_OVER, 0);
 
 			//停止用户移动事件
 			PlayerControl.Instance.SetCanInput (false);
@@ -159,7 +158,7 @@ namespace GameScript.Main.GameEventControl
 			//抛出失败事件
 			OnGameLoseCallBack ();
 
-			GlobalESCController.Instance.SetOnEscControl (4);
+			GlobalESCController.Instance.SetOnEscControl (GlobalESCController.CHANGE_SCENE);
 		}
 
 		/// <summary>
@@ -184,9 +183,9 @@ namespace GameScript.Main.GameEventControl
 		/// <summary>
 		/// 增加积分
 		/// </summary>
-		public void AddScore (int s)
+		public void AddScore (int score)
 		{
-			GameData.AddScore (s);
+			GameData.AddScore (score);
 		}
 
 		/// <summary>
@@ -194,7 +193,7 @@ namespace GameScript.Main.GameEventControl
 		/// </summary>
 		public void OpenLifeAlert ()
 		{
-			GlobalAlertController.Instance.OnOpenAlert (3, ResetGame);
+			GlobalAlertController.Instance.OnOpenAlert (GlobalAlertController.MAIN_ENERGY_ALERT, ResetGame);
 		}
 
 		/// <summary>
@@ -206,9 +205,9 @@ namespace GameScript.Main.GameEventControl
 			// stays open and only the sound and notice play.
 			if (GlobalLogic.Instance.isCanStartGame (5)) {
 				GlobalAlertController.Instance.OnCloseAlertLoadScene ();
-				GameSceneManager.Load (2, 2);
+				GameSceneManager.Load (GameConst.SCENE_MAIN, GameConst.SCENE_MAIN);
 			} else {
-				GlobalLogic.Instance.OnPlayAudio (5, 0);
+				GlobalLogic.Instance.OnPlayAudio (AudioConst.BUTTON, 0);
 				GlobalLogic.Instance.NoEnoughEnergy ();
 			}
 		}
@@ -226,7 +225,7 @@ namespace GameScript.Main.GameEventControl
 		/// </summary>
 		public void BackToMainMenuAlert ()
 		{
-			GlobalAlertController.Instance.OnOpenAlert (5, BackToMainMenu);
+			GlobalAlertController.Instance.OnOpenAlert (GlobalAlertController.QUIT_LEVEL_ALERT, BackToMainMenu);
 		}
 
 		/// <summary>
@@ -234,7 +233,7 @@ namespace GameScript.Main.GameEventControl
 		/// </summary>
 		public void BackToMainMenu ()
 		{
-			GameSceneManager.Load (2, 1);
+			GameSceneManager.Load (GameConst.SCENE_MAIN, GameConst.SCENE_MAIN_MENU);
 		}
 
 		/// <summary>
@@ -247,12 +246,12 @@ namespace GameScript.Main.GameEventControl
 
 			// Past the last level (100 or more) the player goes back to the main menu instead of
 			// loading a new level.
-			int Level = GameData.SelectionLevel + 1;
-			if (Level >= 100) {
+			int nextLevel = GameData.SelectionLevel + 1;
+			if (nextLevel >= 100) {
 				BackToMainMenu ();
 			} else {
-				GameData.SetSelectionLevel (Level);
-				GameSceneManager.Load (2, 2);
+				GameData.SetSelectionLevel (nextLevel);
+				GameSceneManager.Load (GameConst.SCENE_MAIN, GameConst.SCENE_MAIN);
 			}
 			// The ad request runs on both branches, after the scene load is requested.
 			TG.TGInterface.Instance.ShowStaticPictureAD();

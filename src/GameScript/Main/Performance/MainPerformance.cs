@@ -6,6 +6,7 @@ using GameScript.Main.Anim;
 using GameScript.Main.Data;
 using GameScript.Main.Map;
 using GameScript.Main.Player;
+using GameScript.Global;
 using GameScript.Global.Logic;
 using System.Collections.Generic;
 using UnityEngine;
@@ -170,31 +171,30 @@ namespace GameScript.Main.Performance
         private void OpenHint(int dir, GridManager.GridChild grid)
         {
             // Blue and red cells show an arrow only when the neighbour in that direction exists.
-            // Direction 0 is up, 1 down, 2 left, 3 right, and 4 marks the touched cell itself.
             if (grid is GridManager.BlueGrid || grid is GridManager.RedGrid)
             {
                 GridManager.GridChild goalGrid = null;
-                if (dir == 0)
+                if (dir == GridManager.DIRECTION_UP)
                 {
                     goalGrid = grid.Up;
                 }
-                else if (dir == 1)
+                else if (dir == GridManager.DIRECTION_DOWN)
                 {
                     goalGrid = grid.Down;
                 }
-                else if (dir == 3)
+                else if (dir == GridManager.DIRECTION_RIGHT)
                 {
                     goalGrid = grid.Right;
                 }
-                else if (dir == 2)
+                else if (dir == GridManager.DIRECTION_LEFT)
                 {
                     goalGrid = grid.Left;
                 }
-                else if (dir == 4)
+                else if (dir == GridManager.DIRECTION_SELF)
                 {
                     goalGrid = grid;
                 }
-                // Any dir outside 0 to 4 leaves goalGrid null, so nothing is opened for it.
+                // Any other dir leaves goalGrid null, so nothing is opened for it.
                 bool open = false;
                 if (goalGrid != null)
                 {
@@ -203,23 +203,23 @@ namespace GameScript.Main.Performance
                 if (open)
                 {
                     GameObject obj = null;
-                    if (dir == 0)
+                    if (dir == GridManager.DIRECTION_UP)
                     {
                         obj = gop.Open("au");
                     }
-                    else if (dir == 1)
+                    else if (dir == GridManager.DIRECTION_DOWN)
                     {
                         obj = gop.Open("ad");
                     }
-                    else if (dir == 2)
+                    else if (dir == GridManager.DIRECTION_LEFT)
                     {
                         obj = gop.Open("al");
                     }
-                    else if (dir == 3)
+                    else if (dir == GridManager.DIRECTION_RIGHT)
                     {
                         obj = gop.Open("ar");
                     }
-                    else if (dir == 4)
+                    else if (dir == GridManager.DIRECTION_SELF)
                     {
                         obj = gop.Open("hint");
                     }
@@ -228,25 +228,25 @@ namespace GameScript.Main.Performance
                     obj.transform.SetParent(GridControl);
                     obj.transform.localPosition = goalGrid.X * Vector3.right + goalGrid.Y * Vector3.up;
                     MainHintPerformance mhp = obj.GetComponent<MainHintPerformance>();
-                    if (dir == 0)
+                    if (dir == GridManager.DIRECTION_UP)
                     {
                         // GopName records the pool key so that CloseHint can return each hint to
                         // the pool it came from.
                         mhp.GopName = "au";
                     }
-                    else if (dir == 1)
+                    else if (dir == GridManager.DIRECTION_DOWN)
                     {
                         mhp.GopName = "ad";
                     }
-                    else if (dir == 2)
+                    else if (dir == GridManager.DIRECTION_LEFT)
                     {
                         mhp.GopName = "al";
                     }
-                    else if (dir == 3)
+                    else if (dir == GridManager.DIRECTION_RIGHT)
                     {
                         mhp.GopName = "ar";
                     }
-                    else if (dir == 4)
+                    else if (dir == GridManager.DIRECTION_SELF)
                     {
                         mhp.GopName = "hint";
                     }
@@ -279,37 +279,37 @@ namespace GameScript.Main.Performance
                     open = false;
                 }
                 // px and py are the target cell, offset by one in the chosen direction. For
-                // example, a green cell at (2,3) with dir 2 puts the left arrow at (1,3).
+                // example, a green cell at (2,3) with DIRECTION_LEFT puts the left arrow at (1,3).
                 int px = 0;
                 int py = 0;
                 if (open)
                 {
                     GameObject obj = null;
-                    if (dir == 0)
+                    if (dir == GridManager.DIRECTION_UP)
                     {
                         px = grid.X;
                         py = grid.Y + 1;
                         obj = gop.Open("au");
                     }
-                    else if (dir == 1)
+                    else if (dir == GridManager.DIRECTION_DOWN)
                     {
                         px = grid.X;
                         py = grid.Y - 1;
                         obj = gop.Open("ad");
                     }
-                    else if (dir == 2)
+                    else if (dir == GridManager.DIRECTION_LEFT)
                     {
                         px = grid.X - 1;
                         py = grid.Y;
                         obj = gop.Open("al");
                     }
-                    else if (dir == 3)
+                    else if (dir == GridManager.DIRECTION_RIGHT)
                     {
                         px = grid.X + 1;
                         py = grid.Y;
                         obj = gop.Open("ar");
                     }
-                    else if (dir == 4)
+                    else if (dir == GridManager.DIRECTION_SELF)
                     {
                         px = grid.X;
                         py = grid.Y;
@@ -318,23 +318,23 @@ namespace GameScript.Main.Performance
                     obj.transform.SetParent(GridControl);
                     obj.transform.localPosition = px * Vector3.right + py * Vector3.up;
                     MainHintPerformance mhp = obj.GetComponent<MainHintPerformance>();
-                    if (dir == 0)
+                    if (dir == GridManager.DIRECTION_UP)
                     {
                         mhp.GopName = "au";
                     }
-                    else if (dir == 1)
+                    else if (dir == GridManager.DIRECTION_DOWN)
                     {
                         mhp.GopName = "ad";
                     }
-                    else if (dir == 2)
+                    else if (dir == GridManager.DIRECTION_LEFT)
                     {
                         mhp.GopName = "al";
                     }
-                    else if (dir == 3)
+                    else if (dir == GridManager.DIRECTION_RIGHT)
                     {
                         mhp.GopName = "ar";
                     }
-                    else if (dir == 4)
+                    else if (dir == GridManager.DIRECTION_SELF)
                     {
                         mhp.GopName = "hint";
                     }
@@ -683,11 +683,11 @@ namespace GameScript.Main.Performance
         {
             // All five directions are tried in turn. OpenHint decides which of them actually show,
             // and non-coloured cells show nothing.
-            OpenHint(0, grid);
-            OpenHint(1, grid);
-            OpenHint(2, grid);
-            OpenHint(3, grid);
-            OpenHint(4, grid);
+            OpenHint(GridManager.DIRECTION_UP, grid);
+            OpenHint(GridManager.DIRECTION_DOWN, grid);
+            OpenHint(GridManager.DIRECTION_LEFT, grid);
+            OpenHint(GridManager.DIRECTION_RIGHT, grid);
+            OpenHint(GridManager.DIRECTION_SELF, grid);
         }
         /// <summary>
         /// 当玩家离开了格子
@@ -706,14 +706,14 @@ namespace GameScript.Main.Performance
             MainCubeAnimController mcp = (MainCubeAnimController)objectDictionary[blue];
 
             // lx and ly are the position before the move, and blue.X/Y the position after it. A
-            // move from (4,2) to (3,2) gives deltaX 1, which plays animation 2.
+            // move from (4,2) to (3,2) gives deltaX 1, which plays the DIRECTION_LEFT animation.
             int deltaX = lx - blue.X;
             int deltaY = ly - blue.Y;
             PlayCubeMoveAnim(deltaX, deltaY, mcp);
             // The view is sent to the new cell after the direction animation has started.
             mcp.MoveTo(Vector3.right * blue.X + Vector3.up * blue.Y);
          
-            GlobalLogic.Instance.OnPlayAudio(7);
+            GlobalLogic.Instance.OnPlayAudio(AudioConst.MOVE);
            
         }
         /// <summary>
@@ -723,28 +723,28 @@ namespace GameScript.Main.Performance
         {
             // Only straight moves play an animation; a move where both deltas are non-zero plays
             // none, though the view is still moved. Negative deltaX, meaning a move to the right,
-            // plays 3, and positive deltaX plays 2. Negative deltaY, meaning a move upward, plays
-            // 0, and positive deltaY plays 1.
+            // plays DIRECTION_RIGHT, and positive deltaX plays DIRECTION_LEFT. Negative deltaY,
+            // meaning a move upward, plays DIRECTION_UP, and positive deltaY plays DIRECTION_DOWN.
             if (deltaY == 0)
             {
                 if (deltaX < 0)
                 {
-                    cubeAnim.PlayMoveAnim(3);
+                    cubeAnim.PlayMoveAnim(GridManager.DIRECTION_RIGHT);
                 }
                 else if (deltaX > 0)
                 {
-                    cubeAnim.PlayMoveAnim(2);
+                    cubeAnim.PlayMoveAnim(GridManager.DIRECTION_LEFT);
                 }
             }
             if (deltaX == 0)
             {
                 if (deltaY < 0)
                 {
-                    cubeAnim.PlayMoveAnim(0);
+                    cubeAnim.PlayMoveAnim(GridManager.DIRECTION_UP);
                 }
                 else if (deltaY > 0)
                 {
-                    cubeAnim.PlayMoveAnim(1);
+                    cubeAnim.PlayMoveAnim(GridManager.DIRECTION_DOWN);
                 }
             }
         }
@@ -757,7 +757,7 @@ namespace GameScript.Main.Performance
             // The pushed cell already holds its new position, so its view is sent straight there.
             // The pushed cell must have a view in the dictionary.
             objectDictionary[grid].MoveTo(Vector3.right * grid.X + Vector3.up * grid.Y);
-            GlobalLogic.Instance.OnPlayAudio(6);
+            GlobalLogic.Instance.OnPlayAudio(AudioConst.PUSH_OTHER);
         }
         /// <summary>
         /// 当蓝色方块消亡时
@@ -783,7 +783,7 @@ namespace GameScript.Main.Performance
             int deltaY = ly - red.Y;
             PlayCubeMoveAnim(deltaX, deltaY, mcp);
             mcp.MoveTo(Vector3.right * red.X + Vector3.up * red.Y);
-            GlobalLogic.Instance.OnPlayAudio(7);
+            GlobalLogic.Instance.OnPlayAudio(AudioConst.MOVE);
         }
         /// <summary>
         /// 当红色方块消亡时
@@ -818,7 +818,7 @@ namespace GameScript.Main.Performance
             starCount += 1;
             GameTimer.OpenOnce(starCount * 0.1f, () =>
             {
-                GlobalLogic.Instance.OnPlayAudio(1);
+                GlobalLogic.Instance.OnPlayAudio(AudioConst.GET_COINS);
                 GameObject obj = gop.Open("starEffect");
                 obj.transform.parent = GridControl;
                 obj.transform.localPosition = Vector3.right * star.X + Vector3.up * star.Y;
@@ -845,7 +845,7 @@ namespace GameScript.Main.Performance
         /// </summary>
         private void OnBlockClickDead(GridManager.BlockClickGrid click)
         {
-            GlobalLogic.Instance.OnPlayAudio(9);
+            GlobalLogic.Instance.OnPlayAudio(AudioConst.BLOCK_CLICK);
             // The block-click effect has no counter, so it opens at once and lasts 0.7 s.
             OnOpenEffect(null, BLOCK_CLICK_EFFECT, click.X, click.Y);
             click.OnDeadCallBack -= OnBlockClickDead;
@@ -867,7 +867,7 @@ namespace GameScript.Main.Performance
         /// </summary>
         private void OnOpenGoldenLock(GridManager.GridLock lk)
         {
-            GlobalLogic.Instance.OnPlayAudio(3);
+            GlobalLogic.Instance.OnPlayAudio(AudioConst.OPEN_LOCK);
             OnOpenEffect(null, OPEN_GLODEN_LOCK_EFFECT, lk.X, lk.Y);
             gop.Close("goldenLock", objectDictionary[lk].gameObject);
             objectDictionary.Remove(lk);
@@ -879,7 +879,7 @@ namespace GameScript.Main.Performance
         /// </summary>
         private void OnOpenGoldenLockFail(GridManager.GridLock lk)
         {
-            GlobalLogic.Instance.OnPlayAudio(13);
+            GlobalLogic.Instance.OnPlayAudio(AudioConst.OPEN_LOCK_FAIL);
             MainCubeAnimController mcp = (MainCubeAnimController)objectDictionary[lk];
             mcp.PlayOpenLockFail();
         }
@@ -898,7 +898,7 @@ namespace GameScript.Main.Performance
         /// </summary>
         private void OnOpenBlueLock(GridManager.GridLock lk)
         {
-            GlobalLogic.Instance.OnPlayAudio(3);
+            GlobalLogic.Instance.OnPlayAudio(AudioConst.OPEN_LOCK);
             OnOpenEffect(null, OPEN_SLIVER_LOCK_EFFECT, lk.X, lk.Y);
             gop.Close("blueLock", objectDictionary[lk].gameObject);
             objectDictionary.Remove(lk);
@@ -910,7 +910,7 @@ namespace GameScript.Main.Performance
         /// </summary>
         private void OnOpenSilverLockFail(GridManager.GridLock lk)
         {
-            GlobalLogic.Instance.OnPlayAudio(13);
+            GlobalLogic.Instance.OnPlayAudio(AudioConst.OPEN_LOCK_FAIL);
             MainCubeAnimController mcp = (MainCubeAnimController)objectDictionary[lk];
             mcp.PlayOpenLockFail();
         }
@@ -928,7 +928,7 @@ namespace GameScript.Main.Performance
                 // skip the pickup sound and the flying key effect.
                 if (key != null)
                 {
-                    GlobalLogic.Instance.OnPlayAudio(10);
+                    GlobalLogic.Instance.OnPlayAudio(AudioConst.GET_KEY);
                     OnOpenGeyKeyEffect(key, X, Y);
                 }
                 GameObject obj = gop.Open(effectName);
@@ -1048,7 +1048,7 @@ namespace GameScript.Main.Performance
         /// </summary>
         private void OnBlueRedChange(GridManager.BlueRedChangeGrid change, List<GridManager.GridChild> changelist)
         {
-            GlobalLogic.Instance.OnPlayAudio(15);
+            GlobalLogic.Instance.OnPlayAudio(AudioConst.CHANGE);
             // The change cell plays its own animation. Each listed blue or red cell gets a
             // matching effect at its position, and other cell types in the list are skipped.
             MainCubeAnimController mcp = (MainCubeAnimController)objectDictionary[change];
@@ -1075,7 +1075,7 @@ namespace GameScript.Main.Performance
             int deltaY = ly - green.Y;
             PlayCubeMoveAnim(deltaX, deltaY, mcp);
             mcp.MoveTo(green.X * Vector3.right + Vector3.up * green.Y);
-            GlobalLogic.Instance.OnPlayAudio(7);
+            GlobalLogic.Instance.OnPlayAudio(AudioConst.MOVE);
         }
         /// <summary>
         /// 绿色方块进行场景穿越
@@ -1089,7 +1089,7 @@ namespace GameScript.Main.Performance
             int deltaY = ly - green.Y;
             PlayCubeMoveAnim(deltaX, deltaY, mcp);
             mcp.MoveTo(green.X * Vector3.right + Vector3.up * green.Y);
-            GlobalLogic.Instance.OnPlayAudio(7);
+            GlobalLogic.Instance.OnPlayAudio(AudioConst.MOVE);
         }
         /// <summary>
         /// 绿色方块进行角色穿越
@@ -1101,7 +1101,7 @@ namespace GameScript.Main.Performance
             int deltaY = ly - green.Y;
             PlayCubeMoveAnim(deltaX, deltaY, mcp);
             mcp.MoveTo(green.X * Vector3.right + Vector3.up * green.Y);
-            GlobalLogic.Instance.OnPlayAudio(7);
+            GlobalLogic.Instance.OnPlayAudio(AudioConst.MOVE);
         }
     }
 }

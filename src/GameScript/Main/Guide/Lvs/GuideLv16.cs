@@ -22,7 +22,7 @@ namespace GameScript.Main.Guide.Lvs
             GameMonoSingleton<GridManager>.Instance.SetGridMoveTrigger(true);
             GameMonoSingleton<GridManager>.Instance.SetGridControlTrigger(2,0,true);
             ((GridLock)GameMonoSingleton<GridManager>.Instance.Map[2, 5].Load).CloseControl();
-            GameMonoSingleton<PlayerControl>.Instance.SetOnlyDirection(0);
+            GameMonoSingleton<PlayerControl>.Instance.SetOnlyDirection(DIRECTION_UP);
             
         }
         protected override void ShowGuide(string name, int modeIndex)
@@ -34,10 +34,10 @@ namespace GameScript.Main.Guide.Lvs
                 guideNum++;
             }
         }
-        protected override void NextGuide(int num)
+        protected override void NextGuide(int step)
         {
-            base.NextGuide(num);
-            switch (num)
+            base.NextGuide(step);
+            switch (step)
             {
                 // Step 0 watches the blue block at 2,0, the cell unlocked in Init.
                 case 0:

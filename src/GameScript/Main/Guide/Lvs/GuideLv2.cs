@@ -19,8 +19,8 @@ namespace GameScript.Main.Guide.Lvs
             guideNum = 0;
             ShowGuide(Name, LEFT);
             GameMonoSingleton<GridManager>.Instance.SetGridControlTrigger(3, 2, true);
-            // 2 is LEFT, the only direction allowed until the push.
-            GameMonoSingleton<PlayerControl>.Instance.SetOnlyDirection(2);
+            // DIRECTION_LEFT is the only direction allowed until the push.
+            GameMonoSingleton<PlayerControl>.Instance.SetOnlyDirection(DIRECTION_LEFT);
         }
         protected override void ShowGuide(string name, int modeIndex)
         {
@@ -31,10 +31,10 @@ namespace GameScript.Main.Guide.Lvs
                 guideNum ++;
             }
         }
-        protected override void NextGuide(int num)
+        protected override void NextGuide(int step)
         {
-            base.NextGuide(num);
-            switch (num)
+            base.NextGuide(step);
+            switch (step)
             {
                 case 0:
                     ((BlueGrid)GameMonoSingleton<GridManager>.Instance.Map[3, 2].Load).OnPushCallBack += BluePush;

@@ -7,7 +7,7 @@ using static GameScript.Main.Map.GridManager;
 namespace GameScript.Main.Guide.Lvs
 {
     /// <summary>
-    /// Level 3-1: left move at 1,1, then one touch release, then a tap hint with movement
+    /// Level 31: left move at 1,1, then one touch release, then a tap hint with movement
     /// unrestricted.
     /// </summary>
     public class GuideLv31 : GuideManager
@@ -19,8 +19,8 @@ namespace GameScript.Main.Guide.Lvs
             guideNum = 0;
             ShowGuide(Name, LEFT);
             GameMonoSingleton<GridManager>.Instance.SetGridControlTrigger(1, 1, true);
-            // 2 is LEFT, matching the first hint.
-            GameMonoSingleton<PlayerControl>.Instance.SetOnlyDirection(2);
+            // DIRECTION_LEFT matches the first hint.
+            GameMonoSingleton<PlayerControl>.Instance.SetOnlyDirection(DIRECTION_LEFT);
         }
         protected override void ShowGuide(string name, int modeIndex)
         {
@@ -31,10 +31,10 @@ namespace GameScript.Main.Guide.Lvs
                 guideNum++;
             }
         }
-        protected override void NextGuide(int num)
+        protected override void NextGuide(int step)
         {
-            base.NextGuide(num);
-            switch (num)
+            base.NextGuide(step);
+            switch (step)
             {
                 case 0:
                     GameMonoSingleton<GameFingerInput>.Instance.OnTouchLeaveCallBack += TouchToTouch;

@@ -7,7 +7,7 @@ using static GameScript.Main.Map.GridManager;
 namespace GameScript.Main.Guide.Lvs
 {
     /// <summary>
-    /// Level 5-1: tap the swap cell at 2,4, then unlock 0,7 and 4,6.
+    /// Level 51: tap the swap cell at 2,4, then unlock 0,7 and 4,6.
     /// </summary>
     public class GuideLv51 : GuideManager
     {
@@ -31,10 +31,10 @@ namespace GameScript.Main.Guide.Lvs
                 guideNum++;
             }
         }
-        protected override void NextGuide(int num)
+        protected override void NextGuide(int step)
         {
-            base.NextGuide(num);
-            switch (num)
+            base.NextGuide(step);
+            switch (step)
             {
                 case 0:
                     ((BlueRedChangeGrid)GameMonoSingleton<GridManager>.Instance.Map[2, 4].Load).OnChangeCallBack += BlueRedChange;

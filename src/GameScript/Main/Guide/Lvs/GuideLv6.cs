@@ -18,8 +18,8 @@ namespace GameScript.Main.Guide.Lvs
             guideNum = 0;
             ShowGuide(Name, DOWN);
             GameMonoSingleton<GridManager>.Instance.SetGridControlTrigger(2,6,true);
-            // 1 is DOWN, matching the hint.
-            GameMonoSingleton<PlayerControl>.Instance.SetOnlyDirection(1);
+            // DIRECTION_DOWN matches the hint.
+            GameMonoSingleton<PlayerControl>.Instance.SetOnlyDirection(DIRECTION_DOWN);
         }
         protected override void ShowGuide(string name, int modeIndex)
         {
@@ -30,10 +30,10 @@ namespace GameScript.Main.Guide.Lvs
                 guideNum++;
             }
         }
-        protected override void NextGuide(int num)
+        protected override void NextGuide(int step)
         {
-            base.NextGuide(num);
-            switch (num)
+            base.NextGuide(step);
+            switch (step)
             {
                 case 0:
                     ((RedGrid)GameMonoSingleton<GridManager>.Instance.Map[2, 6].Load).OnPosisitonChangeCallBack += RedDown;

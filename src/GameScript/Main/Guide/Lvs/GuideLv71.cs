@@ -6,7 +6,7 @@ using static GameScript.Main.Map.GridManager;
 namespace GameScript.Main.Guide.Lvs
 {
     /// <summary>
-    /// Level 9-1: clear the tap block at 0,4, then unlock 0,5 and 1,0.
+    /// Level 71: clear the tap block at 0,4, then unlock 0,5 and 1,0.
     /// </summary>
     public class GuideLv71 : GuideManager
     {
@@ -30,10 +30,10 @@ namespace GameScript.Main.Guide.Lvs
                 guideNum++;
             }
         }
-        protected override void NextGuide(int num)
+        protected override void NextGuide(int step)
         {
-            base.NextGuide(num);
-            switch (num)
+            base.NextGuide(step);
+            switch (step)
             {
                 case 0:
                     ((BlockClickGrid)GameMonoSingleton<GridManager>.Instance.Map[0, 4].Load).OnDeadCallBack += BlockClickDead;
