@@ -92,11 +92,11 @@ namespace GameScript.Global
                 // handler is set after it has run.
                 OnEscControl();
                 // Delegates compare equal when their target and method match, so a newly built
-                // delegate works for this test. Sound 5 plays only if that handler is still set
-                // after running.
+                // delegate works for this test. The BUTTON sound plays only if that handler is
+                // still set after running.
                 if (MainMenu.MainMenuSelectionButtonEvent.Instance != null && OnEscControl == new GameAction(MainMenu.MainMenuSelectionButtonEvent.Instance.OnCloseSelectionLeave))
                 {
-                    GlobalLogic.Instance.OnPlayAudio(5, 0f);
+                    GlobalLogic.Instance.OnPlayAudio(AudioConst.BUTTON, 0f);
                 }
             }
         }

@@ -68,7 +68,7 @@ namespace GameScript.MainMenu
             GameData.SetOpenSelectionOpenLockAudio(false);
             
             GameMonoSingleton<MainMenuPlayerController>.Instance.SetIsCanInput(true);
-            GameMonoSingleton<GlobalLogic>.Instance.OnPlayAudio(5);
+            GameMonoSingleton<GlobalLogic>.Instance.OnPlayAudio(AudioConst.BUTTON);
             GameMonoSingleton<GlobalLogic>.Instance.OnPlayChangeAnim();
             EnterGame.Play("EnterGame");
             needOpenLock = GameData.CurrentNeddOpenLockId;
@@ -206,7 +206,7 @@ namespace GameScript.MainMenu
         {
             if (!isToLeveling)
             {
-                GameMonoSingleton<GlobalLogic>.Instance.OnPlayAudio(5);
+                GameMonoSingleton<GlobalLogic>.Instance.OnPlayAudio(AudioConst.BUTTON);
                 if (GameData.LevelMessages[id].Status == 1)
                 {
                     levelId = id;
@@ -246,7 +246,7 @@ namespace GameScript.MainMenu
             }            
             else
             {
-                GameMonoSingleton<GlobalLogic>.Instance.OnPlayAudio(5);
+                GameMonoSingleton<GlobalLogic>.Instance.OnPlayAudio(AudioConst.BUTTON);
                 
                 GameMonoSingleton<GlobalLogic>.Instance.NoEnoughEnergy();
             }
@@ -284,7 +284,7 @@ namespace GameScript.MainMenu
 
         public void BackToMainMenu()
         {
-            GameMonoSingleton<GlobalLogic>.Instance.OnPlayAudio(5);
+            GameMonoSingleton<GlobalLogic>.Instance.OnPlayAudio(AudioConst.BUTTON);
             OnCloseSelectionLeave();
             // The delay lets the close transition play before the scene loads.
             GameTimer.OpenOnce(0.25f, () =>
@@ -330,7 +330,7 @@ namespace GameScript.MainMenu
 
         public void OtherAudioSetting()
         {
-            GameMonoSingleton<GlobalLogic>.Instance.OnPlayAudio(5);
+            GameMonoSingleton<GlobalLogic>.Instance.OnPlayAudio(AudioConst.BUTTON);
             MuteAnim.Play("mutePress",0,0);
             // Updating with zero time applies the first frame at once, so the press shows before
             // the toggle.
@@ -352,7 +352,7 @@ namespace GameScript.MainMenu
 
         public void BgmSetting()
         {
-            GameMonoSingleton<GlobalLogic>.Instance.OnPlayAudio(5);
+            GameMonoSingleton<GlobalLogic>.Instance.OnPlayAudio(AudioConst.BUTTON);
 
             BgmAnim.Play("bgmPress",0,0);
             BgmAnim.Update(0);//update是为了立即更新动画

@@ -112,7 +112,7 @@ namespace GameScript.Global.Performance
         public void OnPlayVideo()
         {
             // 播放音频
-            GlobalLogic.Instance.OnPlayAudio(5, 0f);
+            GlobalLogic.Instance.OnPlayAudio(AudioConst.BUTTON, 0f);
             // The result comes back later: a closed ad through OnWatchVideoOver, a failed ad
             // through OnPlayVideoFail.
             GameMonoSingleton<TGInterface>.Instance.ShowAwardAD();
@@ -143,7 +143,7 @@ namespace GameScript.Global.Performance
         private void OnWatchVideoOver(bool award)
         {
             if (!award) return;
-            GlobalLogic.Instance.OnPlayAudio(8, 0f);
+            GlobalLogic.Instance.OnPlayAudio(AudioConst.GET_ENERGY, 0f);
             GlobalFormation.AddEnergy(5);
             if (PlayVideoAlert.gameObject.activeSelf)
             {
@@ -167,7 +167,7 @@ namespace GameScript.Global.Performance
             // BGMStatus 0 means music on. OnAudioSetting uses the same rule.
             if (GameData.BGMStatus == 0)
             {
-                AudioController.PlayAudio(11, 0f);
+                AudioController.PlayAudio(AudioConst.BG, 0f);
             }
         }
 
@@ -195,7 +195,7 @@ namespace GameScript.Global.Performance
         /// </summary>
         public void OnNoEnoughEnergy()
         {
-            GlobalLogic.Instance.OnPlayAudio(4, 0f);
+            GlobalLogic.Instance.OnPlayAudio(AudioConst.ALERT, 0f);
             PlayVideoAlert.gameObject.SetActive(true);
             PlayVideoAlertAnim.Play("PlayVideoOpen");
             PlayVideoAlertInitImg.gameObject.SetActive(true);
@@ -208,7 +208,7 @@ namespace GameScript.Global.Performance
         /// </summary>
         public void OnCloseNoEnoughEnergy()
         {
-            GlobalLogic.Instance.OnPlayAudio(5, 0f);
+            GlobalLogic.Instance.OnPlayAudio(AudioConst.BUTTON, 0f);
             PlayVideoAlertAnim.Play("PlayVideoClose");
             // The 0.2 s wait lets the close animation play before the panel is hidden. Escape then
             // goes back to closing the alert.

@@ -35,7 +35,7 @@ namespace GameScript.MainMenu.UI
                     {
                         if (!GameData.IsOpenSelectionOpenLockAudio)//这里必须判断，音乐不重复播放
                         {
-                            GameMonoSingleton<GlobalLogic>.Instance.OnPlayAudio(17);
+                            GameMonoSingleton<GlobalLogic>.Instance.OnPlayAudio(AudioConst.SELECTION_OPEN_LOCK);
                             GameData.SetOpenSelectionOpenLockAudio(true);
                         }
                         OpenLock.Play("OpenLock");

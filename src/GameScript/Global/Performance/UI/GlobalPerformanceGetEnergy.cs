@@ -6,8 +6,8 @@ using UnityEngine.UI;
 namespace GameScript.Global.Performance.UI
 {
     /// <summary>
-    /// Plays sound 14 once, on the first frame the object is active. Init arms it again for the
-    /// next showing.
+    /// Plays the ADD_ENERGY sound once, on the first frame the object is active. Init arms it
+    /// again for the next showing.
     /// </summary>
     public class GlobalPerformanceGetEnergy : MonoBehaviour
     {
@@ -23,7 +23,7 @@ namespace GameScript.Global.Performance.UI
             if (gameObject.activeSelf && !isOpenAudio)
             {
                 isOpenAudio = true;
-                GlobalLogic.Instance.OnPlayAudio(14, 0f);
+                GlobalLogic.Instance.OnPlayAudio(AudioConst.ADD_ENERGY, 0f);
             }
         }
     }
