@@ -143,7 +143,7 @@ namespace GameScript.Global{
         public void ChangeScene(){
             // The scene is loaded before the back-key mode is reset. Input comes back only if the
             // current scene is the game scene.
-            GameSceneManager.LoadAsync(2,1);
+            GameSceneManager.LoadAsync(GameConst.SCENE_MAIN,GameConst.SCENE_MAIN_MENU);
             GlobalESCController.Instance.SetOnEscControl(ESCControlType.GAME_CONTROL);
             if (GameSceneManager.Current==ScenseConst.MAIN_GAME_SCENE)
             {

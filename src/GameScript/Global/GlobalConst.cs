@@ -5,8 +5,8 @@ namespace GameScript.Global{
     {
 
         /// <summary>
-        /// These scene indexes are compared with GameSceneManager.Current, and index 2 is also
-        /// loaded directly by ChangeScene.
+        /// These scene indexes are compared with GameSceneManager.Current, and ChangeScene loads
+        /// index 1 from index 2.
         /// </summary>
         public const int MAIN_MENU_SCENE=1;
 

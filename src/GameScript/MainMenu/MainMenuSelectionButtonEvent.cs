@@ -127,9 +127,9 @@ namespace GameScript.MainMenu
                 isGameStart = true;
                 GameData.SetIsGaming(true);
                 GameData.SetCurrentNeddOpenLockId(needOpenLock);
-                // Escape state 2 belongs to the open selection panel; ButtonDown's alert moves it
-                // to 3.
-                GameMonoSingleton<GlobalESCController>.Instance.SetOnEscControl(2);
+                // Escape code CLOSE_SELECTION_LEVEL belongs to the open selection panel;
+                // ButtonDown's alert moves it to BACK_TO_LEVEL_SELECTION.
+                GameMonoSingleton<GlobalESCController>.Instance.SetOnEscControl(GlobalESCController.CLOSE_SELECTION_LEVEL);
             });
         }
 
@@ -195,7 +195,7 @@ namespace GameScript.MainMenu
             isGameStart = true;
             GameData.SetIsGaming(true);
             GameData.SetCurrentNeddOpenLockId(needOpenLock);
-            GameMonoSingleton<GlobalESCController>.Instance.SetOnEscControl(2);
+            GameMonoSingleton<GlobalESCController>.Instance.SetOnEscControl(GlobalESCController.CLOSE_SELECTION_LEVEL);
 
         }
         
@@ -219,7 +219,7 @@ namespace GameScript.MainMenu
                     {
                         GameMonoSingleton<GlobalAlertController>.Instance.OnOpenAlert(AlertType.ToLevelAlert,
                             ButtonToLevle);
-                        GameMonoSingleton<GlobalESCController>.Instance.SetOnEscControl(3);
+                        GameMonoSingleton<GlobalESCController>.Instance.SetOnEscControl(GlobalESCController.BACK_TO_LEVEL_SELECTION);
                     };
                 }
             }
@@ -241,7 +241,7 @@ namespace GameScript.MainMenu
                     GameMonoSingleton<GlobalAlertController>.Instance.OnCloseAlertLoadScene();
                     isLoading = true;
                     GameData.SetSelectionLevel(levelId);
-                    GameSceneManager.LoadAsync(1, 2);
+                    GameSceneManager.LoadAsync(GameConst.SCENE_MAIN_MENU, GameConst.SCENE_MAIN);
                 }
             }            
             else
@@ -256,7 +256,7 @@ namespace GameScript.MainMenu
         public void BackToLevelSelection()
         {
             GameMonoSingleton<GlobalAlertController>.Instance.OnCloseAlert();
-            GameMonoSingleton<GlobalESCController>.Instance.SetOnEscControl(2);
+            GameMonoSingleton<GlobalESCController>.Instance.SetOnEscControl(GlobalESCController.CLOSE_SELECTION_LEVEL);
         }
 
         /// <summary>
@@ -274,7 +274,7 @@ namespace GameScript.MainMenu
 
         public void BackToEnergyAlert()
         {
-            GameMonoSingleton<GlobalESCController>.Instance.SetOnEscControl(3);
+            GameMonoSingleton<GlobalESCController>.Instance.SetOnEscControl(GlobalESCController.BACK_TO_LEVEL_SELECTION);
         }
 
         public void PlayVideo()
@@ -289,7 +289,7 @@ namespace GameScript.MainMenu
             // The delay lets the close transition play before the scene loads.
             GameTimer.OpenOnce(0.25f, () =>
             {
-                GameSceneManager.Load(1, 1);
+                GameSceneManager.Load(GameConst.SCENE_MAIN_MENU, GameConst.SCENE_MAIN_MENU);
             });
         }
 

@@ -97,14 +97,14 @@ namespace GameScript.Global.Performance
             // carry over.
             AlertPlayVideoAlertImgInit.gameObject.SetActive(true);
             AlertPlayVideoAlertImgFail.gameObject.SetActive(false);
-            // Opens alert 0 at full stamina and alert 1 otherwise.
+            // Opens ENOUGH_ENERGY_ALERT at full stamina and PLAY_VIDEO_ALERT otherwise.
             if (GameData.Energy >= GameData.MaxEnergy)
             {
-                GlobalAlertController.Instance.OnOpenAlert(0, null);
+                GlobalAlertController.Instance.OnOpenAlert(GlobalAlertController.ENOUGH_ENERGY_ALERT, null);
             }
             else
             {
-                GlobalAlertController.Instance.OnOpenAlert(1, null);
+                GlobalAlertController.Instance.OnOpenAlert(GlobalAlertController.PLAY_VIDEO_ALERT, null);
             }
         }
 
@@ -137,8 +137,9 @@ namespace GameScript.Global.Performance
 
         /// <summary>
         /// Adds 5 stamina and saves it. If the no-stamina panel was open, it closes the panel and
-        /// retries what was blocked: it restarts the level when the current scene is 2, or enters
-        /// the level from the menu when it is 1. A video closed before its award changes nothing.
+        /// retries what was blocked: it restarts the level when the current scene is
+        /// MAIN_GAME_SCENE, or enters the level from the menu when it is MAIN_MENU_SCENE. A video
+        /// closed before its award changes nothing.
         /// </summary>
         private void OnWatchVideoOver(bool award)
         {
@@ -149,9 +150,9 @@ namespace GameScript.Global.Performance
             {
                 OnCloseNoEnoughEnergyFinishVideo();
 
-                if (GameSceneManager.Current == 2)
+                if (GameSceneManager.Current == ScenseConst.MAIN_GAME_SCENE)
                     GameEventControl.Instance.ResetGame();
-                else if (GameSceneManager.Current == 1)
+                else if (GameSceneManager.Current == ScenseConst.MAIN_MENU_SCENE)
                     MainMenuSelectionButtonEvent.Instance.ButtonToLevle();
             }
             else

@@ -29,7 +29,7 @@ namespace GameScript.Loading.Logic{
             // Listeners can rely on GameData holding all saved values by now.
             OnFileLoadFinishCallBack.Invoke();
             GlobalESCController.Instance.SetOnEscControl(ESCControlType.GAME_CONTROL);
-            GameSceneManager.LoadAsync(0,1);
+            GameSceneManager.LoadAsync(GameConst.SCENE_LOADING,GameConst.SCENE_MAIN_MENU);
         }
 
         protected override void OnLeave()

@@ -67,11 +67,11 @@ namespace GameScript.MainMenu.UI
         {
             GameMonoSingleton<GlobalLogic>.Instance.OnPlayChangeAnim();
             // Hides the root 0.2 s after the change animation starts, then moves escape handling
-            // back to state 0.
+            // back to OPEN_QUIT_ALERT.
             GameTimer.OpenOnce(0.2f, () =>
             {
                 SelectLevel.CloseRoot();
-                GameMonoSingleton<GlobalESCController>.Instance.SetOnEscControl(0);
+                GameMonoSingleton<GlobalESCController>.Instance.SetOnEscControl(GlobalESCController.OPEN_QUIT_ALERT);
             });
         }
 
