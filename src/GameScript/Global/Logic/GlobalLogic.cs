@@ -81,7 +81,7 @@ namespace GameScript.Global.Logic
 
         public void OnAudioSetting()
         {
-            OnBgmSettingCallBack.Invoke(GameData.BGMStatus == 0);
+            OnBgmSettingCallBack.Invoke(GameData.BGMStatus == GameData.ON);
             GameMonoSingleton<AudioSettingFile>.Instance.Save(GameData.BGMStatus, GameData.OtherAudioStatus);
         }
 

@@ -165,8 +165,8 @@ namespace GameScript.Global.Performance
         private void OnAudioInit()
         {
             AudioController.Init();
-            // BGMStatus 0 means music on. OnAudioSetting uses the same rule.
-            if (GameData.BGMStatus == 0)
+            // Music starts only when BGMStatus is ON. OnAudioSetting uses the same rule.
+            if (GameData.BGMStatus == GameData.ON)
             {
                 AudioController.PlayAudio(AudioConst.BG, 0f);
             }
@@ -186,9 +186,9 @@ namespace GameScript.Global.Performance
 
         private void OnPlayAudio(int value, float delayTime)
         {
-            // OtherAudioStatus 0 allows sound effects. With any other value every sound routed
-            // here is dropped.
-            if (GameData.OtherAudioStatus == 0) AudioController.PlayAudio(value, delayTime);
+            // Only OtherAudioStatus OPEN allows sound effects. With any other value every sound
+            // routed here is dropped.
+            if (GameData.OtherAudioStatus == GameData.OPEN) AudioController.PlayAudio(value, delayTime);
         }
 
         /// <summary>
