@@ -32,8 +32,7 @@ namespace GameScript.Loading.File{
         public override GlobalJson Default()
         {
             GlobalJson json;
-            // Must match LENGHT, which is 6, because LoadFile is asked for that many values.
-            json.Values=new string[6];
+            json.Values=new string[LENGHT];
 
             json.Values[QUIT_TIME_YEAR]="2000";
             json.Values[QUIT_TIME_MONTH]="01";
@@ -135,7 +134,7 @@ namespace GameScript.Loading.File{
         public void Save(DateTime dateTime)
         {
             GlobalJson json;
-            json.Values=new string[6];
+            json.Values=new string[LENGHT];
 
             json.Values[QUIT_TIME_YEAR]=dateTime.Year.ToString("0000");
             json.Values[QUIT_TIME_MONTH]=dateTime.Month.ToString("00");
