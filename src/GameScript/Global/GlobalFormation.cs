@@ -93,9 +93,9 @@ namespace GameScript.Global
         /// <summary>
         /// Saves right after adding, so the new count survives a restart.
         /// </summary>
-        public static void AddEnergy(int num)
+        public static void AddEnergy(int number)
         {
-            GameMonoSingleton<GlobalLogic>.Instance.OnAddEnergyNum(num);
+            GameMonoSingleton<GlobalLogic>.Instance.OnAddEnergyNum(number);
             GameMonoSingleton<PlayerEnergyFile>.Instance.Save(GameData.Energy);
         }
     }

@@ -102,14 +102,14 @@ namespace GameScript.Global.Logic
             OnSetEnergyNumCallBack();
         }
 
-        public void OnAddEnergyNum(int i)
+        public void OnAddEnergyNum(int number)
         {
-            OnAddEnergyNumCallBack(i);
+            OnAddEnergyNumCallBack(number);
         }
 
-        public void OnMinEnergyNum(int i)
+        public void OnMinEnergyNum(int number)
         {
-            OnMinEnergyNumCallBack(i);
+            OnMinEnergyNumCallBack(number);
         }
 
         public void OnGetEnergy(GameAction gameAction)

@@ -79,9 +79,9 @@ namespace GameScript.Global.Performance
             Energy.SetEnergy();
         }
 
-        private void OnEnergyImgFillAmount(int index)
+        private void OnEnergyImgFillAmount(int secondsLeft)
         {
-            Energy.EnergyImgFillAmount(index);
+            Energy.EnergyImgFillAmount(secondsLeft);
         }
 
         // 关闭体力充足界面
@@ -232,16 +232,16 @@ namespace GameScript.Global.Performance
             GlobalESCController.Instance.SetOnEscControl(GlobalESCController.CLOSE_ALERT);
         }
 
-        private void OnAddEnergy(int i)
+        private void OnAddEnergy(int number)
         {
             // Data changes before the view, so the label reads the new value.
-            GameData.AddEnergy(i);
+            GameData.AddEnergy(number);
             Energy.AddEnergy();
         }
 
-        private void OnMinEnergy(int i)
+        private void OnMinEnergy(int number)
         {
-            GameData.MinEnergy(i);
+            GameData.MinEnergy(number);
             Energy.MinEnergy();
         }
 

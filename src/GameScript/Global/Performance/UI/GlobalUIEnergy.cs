@@ -44,11 +44,11 @@ namespace GameScript.Global.Performance.UI
             EnergyNum.text = GameData.Energy.ToString();
         }
 
-        public void EnergyImgFillAmount(int index)
+        public void EnergyImgFillAmount(int secondsLeft)
         {
-            // index is the seconds left in the countdown. 60 left shows empty, 15 left shows 0.75,
-            // and 0 shows full; 0 is also what is sent at full stamina.
-            EnergyImg.fillAmount = (60 - index) / 60.0f;
+            // 60 seconds left shows empty, 15 left shows 0.75, and 0 shows full; 0 is also what is
+            // sent at full stamina.
+            EnergyImg.fillAmount = (60 - secondsLeft) / 60.0f;
         }
     }
 }
