@@ -24,56 +24,56 @@ namespace GameScript.Global{
 
         
 
-        private GameAudioManager gam;
+        private GameAudioManager audioManager;
 
         public AudioConfig[] Audios;
 
         /// <summary>
-        /// Must be called before any playback, because gam stays null until then. Extra calls do
-        /// nothing.
+        /// Must be called before any playback, because audioManager stays null until then. Extra
+        /// calls do nothing.
         /// </summary>
         public void Init(){
-            if (gam==null)
+            if (audioManager==null)
             {
-                gam=new GameAudioManager(1f,transform);
+                audioManager=new GameAudioManager(1f,transform);
             }
         }
 
         /// <summary>
-        /// Index BG is sent to the music channel, so time is ignored. Other indexes play once as
-        /// one-shot effects.
+        /// Index BG is sent to the music channel, so delayTime is ignored. Other indexes play once
+        /// as one-shot effects.
         /// </summary>
-        public void PlayAudio(int value,float time){
+        public void PlayAudio(int value,float delayTime){
             if (value==AudioConst.BG)
             {
                 PlayBgm();
                 return;
             }
             
-            gam.PlayAudioBuffer(Audios[value].AudioClip,1f,time);
+            audioManager.PlayAudioBuffer(Audios[value].AudioClip,1f,delayTime);
         }
 
         private void PlayBgm(){
             
-            gam.AddChannel(Audios[AudioConst.BG].Channel);
+            audioManager.AddChannel(Audios[AudioConst.BG].Channel);
 
-            gam.AddClip(Audios[AudioConst.BG].AudioClipName,
+            audioManager.AddClip(Audios[AudioConst.BG].AudioClipName,
             Audios[AudioConst.BG].AudioClip);
 
-            gam.PlayAudio(Audios[AudioConst.BG].Channel,Audios[AudioConst.BG].AudioClipName,
+            audioManager.PlayAudio(Audios[AudioConst.BG].Channel,Audios[AudioConst.BG].AudioClipName,
             true,1f,0,true,0);
         }
 
         public void StopBgm(){
             // This mutes the channel and does not stop it, so NoMuteBgm can resume it.
-            gam.Mute(Audios[AudioConst.BG].Channel);
+            audioManager.Mute(Audios[AudioConst.BG].Channel);
         }
 
         public void NoMuteBgm(){
             // If the channel was never created, music starts from the beginning instead.
-            if (gam.GetChannel(Audios[AudioConst.BG].Channel)!=null)
+            if (audioManager.GetChannel(Audios[AudioConst.BG].Channel)!=null)
             {
-                gam.NoMute(Audios[AudioConst.BG].Channel);
+                audioManager.NoMute(Audios[AudioConst.BG].Channel);
             }else{
                 PlayBgm();
             }
