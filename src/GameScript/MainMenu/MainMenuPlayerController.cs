@@ -95,18 +95,18 @@ namespace GameScript.MainMenu
 			// page.
 			Vector3 fingerSubPos = fingerInPos - fingerOutPos;
 
-			float xPos = fingerSubPos.x;
-			float yPos = fingerSubPos.y;
+			float deltaX = fingerSubPos.x;
+			float deltaY = fingerSubPos.y;
 
 			// A swipe counts only beyond 30 units and when mostly horizontal.
 			if (fingerSubPos.x > 30)
 			{
-				if (xPos > 0 && yPos > 0 && Mathf.Abs(xPos) > Mathf.Abs(yPos))
+				if (deltaX > 0 && deltaY > 0 && Mathf.Abs(deltaX) > Mathf.Abs(deltaY))
 				{
                     MainMenuSelectionButtonEvent.Instance.ButtonDownNextPage();
 				}
 
-				if (xPos > 0 && yPos <= 0 && Mathf.Abs(xPos) > Mathf.Abs(yPos))
+				if (deltaX > 0 && deltaY <= 0 && Mathf.Abs(deltaX) > Mathf.Abs(deltaY))
 				{
                     MainMenuSelectionButtonEvent.Instance.ButtonDownNextPage();
 				}
@@ -114,12 +114,12 @@ namespace GameScript.MainMenu
 
 			if (fingerSubPos.x < -30)
 			{
-				if (xPos < 0 && yPos > 0 && Mathf.Abs(xPos) > Mathf.Abs(yPos))
+				if (deltaX < 0 && deltaY > 0 && Mathf.Abs(deltaX) > Mathf.Abs(deltaY))
 				{
 					MainMenuSelectionButtonEvent.Instance.ButtonDownLastPage();
 				}
 
-				if (xPos < 0 && yPos <= 0 && Mathf.Abs(xPos) > Mathf.Abs(yPos) )
+				if (deltaX < 0 && deltaY <= 0 && Mathf.Abs(deltaX) > Mathf.Abs(deltaY) )
 				{
 					MainMenuSelectionButtonEvent.Instance.ButtonDownLastPage();
 				}
