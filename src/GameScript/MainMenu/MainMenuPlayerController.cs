@@ -89,11 +89,9 @@ namespace GameScript.MainMenu
 				return;
 			}
 
-			Vector3 fingerOutPos = finger.Position;
-
 			// Entry minus leave: dragging left from x 500 to 400 gives +100, turning to the next
 			// page.
-			Vector3 fingerSubPos = fingerInPos - fingerOutPos;
+			Vector3 fingerSubPos = fingerInPos - finger.Position;
 
 			float deltaX = fingerSubPos.x;
 			float deltaY = fingerSubPos.y;
