@@ -64,12 +64,11 @@ namespace GameScript.Global
         }
 
         /// <summary>
-        /// second is 0..59 here. If it reaches the saved seconds left, one point is added. For
-        /// example, 20 s left and 50 s passed adds 1 point and stores 30.
+        /// offsetSecond is 0..59 here. If it reaches the saved seconds left, one point is added.
+        /// For example, 20 s left and 50 s passed adds 1 point and stores 30.
         /// </summary>
-        private static void SecondCalculate(int second)
+        private static void SecondCalculate(int offsetSecond)
         {
-            var offsetSecond = second;
             var leaveEnergyTime = GameData.GetEnergyTime;
 
             if (leaveEnergyTime - offsetSecond <= 0)
