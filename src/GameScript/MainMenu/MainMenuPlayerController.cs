@@ -89,24 +89,22 @@ namespace GameScript.MainMenu
 				return;
 			}
 
-			Vector3 fingerOutPos = finger.Position;
-
 			// Entry minus leave: dragging left from x 500 to 400 gives +100, turning to the next
 			// page.
-			Vector3 fingerSubPos = fingerInPos - fingerOutPos;
+			Vector3 fingerSubPos = fingerInPos - finger.Position;
 
-			float xPos = fingerSubPos.x;
-			float yPos = fingerSubPos.y;
+			float deltaX = fingerSubPos.x;
+			float deltaY = fingerSubPos.y;
 
 			// A swipe counts only beyond 30 units and when mostly horizontal.
 			if (fingerSubPos.x > 30)
 			{
-				if (xPos > 0 && yPos > 0 && Mathf.Abs(xPos) > Mathf.Abs(yPos))
+				if (deltaX > 0 && deltaY > 0 && Mathf.Abs(deltaX) > Mathf.Abs(deltaY))
 				{
                     MainMenuSelectionButtonEvent.Instance.ButtonDownNextPage();
 				}
 
-				if (xPos > 0 && yPos <= 0 && Mathf.Abs(xPos) > Mathf.Abs(yPos))
+				if (deltaX > 0 && deltaY <= 0 && Mathf.Abs(deltaX) > Mathf.Abs(deltaY))
 				{
                     MainMenuSelectionButtonEvent.Instance.ButtonDownNextPage();
 				}
@@ -114,12 +112,12 @@ namespace GameScript.MainMenu
 
 			if (fingerSubPos.x < -30)
 			{
-				if (xPos < 0 && yPos > 0 && Mathf.Abs(xPos) > Mathf.Abs(yPos))
+				if (deltaX < 0 && deltaY > 0 && Mathf.Abs(deltaX) > Mathf.Abs(deltaY))
 				{
 					MainMenuSelectionButtonEvent.Instance.ButtonDownLastPage();
 				}
 
-				if (xPos < 0 && yPos <= 0 && Mathf.Abs(xPos) > Mathf.Abs(yPos) )
+				if (deltaX < 0 && deltaY <= 0 && Mathf.Abs(deltaX) > Mathf.Abs(deltaY) )
 				{
 					MainMenuSelectionButtonEvent.Instance.ButtonDownLastPage();
 				}

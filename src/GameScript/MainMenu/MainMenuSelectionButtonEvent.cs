@@ -68,7 +68,7 @@ namespace GameScript.MainMenu
             GameData.SetOpenSelectionOpenLockAudio(false);
             
             GameMonoSingleton<MainMenuPlayerController>.Instance.SetIsCanInput(true);
-            GameMonoSingleton<GlobalLogic>.Instance.OnPlayAudio(5);
+            GameMonoSingleton<GlobalLogic>.Instance.OnPlayAudio(AudioConst.BUTTON);
             GameMonoSingleton<GlobalLogic>.Instance.OnPlayChangeAnim();
             EnterGame.Play("EnterGame");
             needOpenLock = GameData.CurrentNeddOpenLockId;
@@ -127,9 +127,9 @@ namespace GameScript.MainMenu
                 isGameStart = true;
                 GameData.SetIsGaming(true);
                 GameData.SetCurrentNeddOpenLockId(needOpenLock);
-                // Escape state 2 belongs to the open selection panel; ButtonDown's alert moves it
-                // to 3.
-                GameMonoSingleton<GlobalESCController>.Instance.SetOnEscControl(2);
+                // Escape code CLOSE_SELECTION_LEVEL belongs to the open selection panel;
+                // ButtonDown's alert moves it to BACK_TO_LEVEL_SELECTION.
+                GameMonoSingleton<GlobalESCController>.Instance.SetOnEscControl(GlobalESCController.CLOSE_SELECTION_LEVEL);
             });
         }
 
@@ -195,7 +195,7 @@ namespace GameScript.MainMenu
             isGameStart = true;
             GameData.SetIsGaming(true);
             GameData.SetCurrentNeddOpenLockId(needOpenLock);
-            GameMonoSingleton<GlobalESCController>.Instance.SetOnEscControl(2);
+            GameMonoSingleton<GlobalESCController>.Instance.SetOnEscControl(GlobalESCController.CLOSE_SELECTION_LEVEL);
 
         }
         
@@ -206,7 +206,7 @@ namespace GameScript.MainMenu
         {
             if (!isToLeveling)
             {
-                GameMonoSingleton<GlobalLogic>.Instance.OnPlayAudio(5);
+                GameMonoSingleton<GlobalLogic>.Instance.OnPlayAudio(AudioConst.BUTTON);
                 if (GameData.LevelMessages[id].Status == 1)
                 {
                     levelId = id;
@@ -219,7 +219,7 @@ namespace GameScript.MainMenu
                     {
                         GameMonoSingleton<GlobalAlertController>.Instance.OnOpenAlert(AlertType.ToLevelAlert,
                             ButtonToLevle);
-                        GameMonoSingleton<GlobalESCController>.Instance.SetOnEscControl(3);
+                        GameMonoSingleton<GlobalESCController>.Instance.SetOnEscControl(GlobalESCController.BACK_TO_LEVEL_SELECTION);
                     };
                 }
             }
@@ -241,12 +241,12 @@ namespace GameScript.MainMenu
                     GameMonoSingleton<GlobalAlertController>.Instance.OnCloseAlertLoadScene();
                     isLoading = true;
                     GameData.SetSelectionLevel(levelId);
-                    GameSceneManager.LoadAsync(1, 2);
+                    GameSceneManager.LoadAsync(GameConst.SCENE_MAIN_MENU, GameConst.SCENE_MAIN);
                 }
             }            
             else
             {
-                GameMonoSingleton<GlobalLogic>.Instance.OnPlayAudio(5);
+                GameMonoSingleton<GlobalLogic>.Instance.OnPlayAudio(AudioConst.BUTTON);
                 
                 GameMonoSingleton<GlobalLogic>.Instance.NoEnoughEnergy();
             }
@@ -256,7 +256,7 @@ namespace GameScript.MainMenu
         public void BackToLevelSelection()
         {
             GameMonoSingleton<GlobalAlertController>.Instance.OnCloseAlert();
-            GameMonoSingleton<GlobalESCController>.Instance.SetOnEscControl(2);
+            GameMonoSingleton<GlobalESCController>.Instance.SetOnEscControl(GlobalESCController.CLOSE_SELECTION_LEVEL);
         }
 
         /// <summary>
@@ -274,7 +274,7 @@ namespace GameScript.MainMenu
 
         public void BackToEnergyAlert()
         {
-            GameMonoSingleton<GlobalESCController>.Instance.SetOnEscControl(3);
+            GameMonoSingleton<GlobalESCController>.Instance.SetOnEscControl(GlobalESCController.BACK_TO_LEVEL_SELECTION);
         }
 
         public void PlayVideo()
@@ -284,12 +284,12 @@ namespace GameScript.MainMenu
 
         public void BackToMainMenu()
         {
-            GameMonoSingleton<GlobalLogic>.Instance.OnPlayAudio(5);
+            GameMonoSingleton<GlobalLogic>.Instance.OnPlayAudio(AudioConst.BUTTON);
             OnCloseSelectionLeave();
             // The delay lets the close transition play before the scene loads.
             GameTimer.OpenOnce(0.25f, () =>
             {
-                GameSceneManager.Load(1, 1);
+                GameSceneManager.Load(GameConst.SCENE_MAIN_MENU, GameConst.SCENE_MAIN_MENU);
             });
         }
 
@@ -330,7 +330,7 @@ namespace GameScript.MainMenu
 
         public void OtherAudioSetting()
         {
-            GameMonoSingleton<GlobalLogic>.Instance.OnPlayAudio(5);
+            GameMonoSingleton<GlobalLogic>.Instance.OnPlayAudio(AudioConst.BUTTON);
             MuteAnim.Play("mutePress",0,0);
             // Updating with zero time applies the first frame at once, so the press shows before
             // the toggle.
@@ -352,7 +352,7 @@ namespace GameScript.MainMenu
 
         public void BgmSetting()
         {
-            GameMonoSingleton<GlobalLogic>.Instance.OnPlayAudio(5);
+            GameMonoSingleton<GlobalLogic>.Instance.OnPlayAudio(AudioConst.BUTTON);
 
             BgmAnim.Play("bgmPress",0,0);
             BgmAnim.Update(0);//update是为了立即更新动画

@@ -79,9 +79,9 @@ namespace GameScript.Global.Performance
             Energy.SetEnergy();
         }
 
-        private void OnEnergyImgFillAmount(int index)
+        private void OnEnergyImgFillAmount(int secondsLeft)
         {
-            Energy.EnergyImgFillAmount(index);
+            Energy.EnergyImgFillAmount(secondsLeft);
         }
 
         // 关闭体力充足界面
@@ -97,14 +97,14 @@ namespace GameScript.Global.Performance
             // carry over.
             AlertPlayVideoAlertImgInit.gameObject.SetActive(true);
             AlertPlayVideoAlertImgFail.gameObject.SetActive(false);
-            // Opens alert 0 at full stamina and alert 1 otherwise.
+            // Opens ENOUGH_ENERGY_ALERT at full stamina and PLAY_VIDEO_ALERT otherwise.
             if (GameData.Energy >= GameData.MaxEnergy)
             {
-                GlobalAlertController.Instance.OnOpenAlert(0, null);
+                GlobalAlertController.Instance.OnOpenAlert(GlobalAlertController.ENOUGH_ENERGY_ALERT, null);
             }
             else
             {
-                GlobalAlertController.Instance.OnOpenAlert(1, null);
+                GlobalAlertController.Instance.OnOpenAlert(GlobalAlertController.PLAY_VIDEO_ALERT, null);
             }
         }
 
@@ -112,7 +112,7 @@ namespace GameScript.Global.Performance
         public void OnPlayVideo()
         {
             // 播放音频
-            GlobalLogic.Instance.OnPlayAudio(5, 0f);
+            GlobalLogic.Instance.OnPlayAudio(AudioConst.BUTTON, 0f);
             // The result comes back later: a closed ad through OnWatchVideoOver, a failed ad
             // through OnPlayVideoFail.
             GameMonoSingleton<TGInterface>.Instance.ShowAwardAD();
@@ -137,21 +137,22 @@ namespace GameScript.Global.Performance
 
         /// <summary>
         /// Adds 5 stamina and saves it. If the no-stamina panel was open, it closes the panel and
-        /// retries what was blocked: it restarts the level when the current scene is 2, or enters
-        /// the level from the menu when it is 1. A video closed before its award changes nothing.
+        /// retries what was blocked: it restarts the level when the current scene is
+        /// MAIN_GAME_SCENE, or enters the level from the menu when it is MAIN_MENU_SCENE. A video
+        /// closed before its award changes nothing.
         /// </summary>
         private void OnWatchVideoOver(bool award)
         {
             if (!award) return;
-            GlobalLogic.Instance.OnPlayAudio(8, 0f);
+            GlobalLogic.Instance.OnPlayAudio(AudioConst.GET_ENERGY, 0f);
             GlobalFormation.AddEnergy(5);
             if (PlayVideoAlert.gameObject.activeSelf)
             {
                 OnCloseNoEnoughEnergyFinishVideo();
 
-                if (GameSceneManager.Current == 2)
+                if (GameSceneManager.Current == ScenseConst.MAIN_GAME_SCENE)
                     GameEventControl.Instance.ResetGame();
-                else if (GameSceneManager.Current == 1)
+                else if (GameSceneManager.Current == ScenseConst.MAIN_MENU_SCENE)
                     MainMenuSelectionButtonEvent.Instance.ButtonToLevle();
             }
             else
@@ -164,10 +165,10 @@ namespace GameScript.Global.Performance
         private void OnAudioInit()
         {
             AudioController.Init();
-            // BGMStatus 0 means music on. OnAudioSetting uses the same rule.
-            if (GameData.BGMStatus == 0)
+            // Music starts only when BGMStatus is ON. OnAudioSetting uses the same rule.
+            if (GameData.BGMStatus == GameData.ON)
             {
-                AudioController.PlayAudio(11, 0f);
+                AudioController.PlayAudio(AudioConst.BG, 0f);
             }
         }
 
@@ -185,9 +186,9 @@ namespace GameScript.Global.Performance
 
         private void OnPlayAudio(int value, float delayTime)
         {
-            // OtherAudioStatus 0 allows sound effects. With any other value every sound routed
-            // here is dropped.
-            if (GameData.OtherAudioStatus == 0) AudioController.PlayAudio(value, delayTime);
+            // Only OtherAudioStatus OPEN allows sound effects. With any other value every sound
+            // routed here is dropped.
+            if (GameData.OtherAudioStatus == GameData.OPEN) AudioController.PlayAudio(value, delayTime);
         }
 
         /// <summary>
@@ -195,7 +196,7 @@ namespace GameScript.Global.Performance
         /// </summary>
         public void OnNoEnoughEnergy()
         {
-            GlobalLogic.Instance.OnPlayAudio(4, 0f);
+            GlobalLogic.Instance.OnPlayAudio(AudioConst.ALERT, 0f);
             PlayVideoAlert.gameObject.SetActive(true);
             PlayVideoAlertAnim.Play("PlayVideoOpen");
             PlayVideoAlertInitImg.gameObject.SetActive(true);
@@ -208,7 +209,7 @@ namespace GameScript.Global.Performance
         /// </summary>
         public void OnCloseNoEnoughEnergy()
         {
-            GlobalLogic.Instance.OnPlayAudio(5, 0f);
+            GlobalLogic.Instance.OnPlayAudio(AudioConst.BUTTON, 0f);
             PlayVideoAlertAnim.Play("PlayVideoClose");
             // The 0.2 s wait lets the close animation play before the panel is hidden. Escape then
             // goes back to closing the alert.
@@ -231,16 +232,16 @@ namespace GameScript.Global.Performance
             GlobalESCController.Instance.SetOnEscControl(GlobalESCController.CLOSE_ALERT);
         }
 
-        private void OnAddEnergy(int i)
+        private void OnAddEnergy(int number)
         {
             // Data changes before the view, so the label reads the new value.
-            GameData.AddEnergy(i);
+            GameData.AddEnergy(number);
             Energy.AddEnergy();
         }
 
-        private void OnMinEnergy(int i)
+        private void OnMinEnergy(int number)
         {
-            GameData.MinEnergy(i);
+            GameData.MinEnergy(number);
             Energy.MinEnergy();
         }
 
