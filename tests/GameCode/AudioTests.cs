@@ -202,7 +202,7 @@ namespace GameTests
 
             // GameAudio keeps its manager private; it is read here to see the registry.
             GameAudioManager gam = (GameAudioManager)typeof(GameAudio)
-                .GetField("gam", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(audio);
+                .GetField("audioManager", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(audio);
             Assert.Same(first, gam.GetClip("a"));
             Assert.Same(b, gam.GetClip("b"));
         }

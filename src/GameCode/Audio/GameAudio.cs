@@ -13,7 +13,7 @@ namespace GameCode.Audio
         /// <summary>
         /// Created anew on each Init, so earlier channels and clips are dropped.
         /// </summary>
-        GameAudioManager gam;
+        GameAudioManager audioManager;
         /// <summary>
         /// 全局音频资源
         /// </summary>
@@ -25,11 +25,11 @@ namespace GameCode.Audio
         /// </summary>
         public void Init(float volume)
         {
-            gam = new GameAudioManager(volume);
+            audioManager = new GameAudioManager(volume);
 
             GameUtil.Array.ForEach<AudioClip>(ClipRes, (item) =>
             {
-                gam.AddClip(item.name, item);
+                audioManager.AddClip(item.name, item);
             });          
         }
     }
