@@ -20,7 +20,7 @@ namespace GameCode.Scene {
 		private static int last;
 		private static int current;
 
-		private static AsyncOperation bufAsy;
+		private static AsyncOperation loadOperation;
 
 		/// <summary>
 		/// 上一个场景的下标
@@ -45,7 +45,7 @@ namespace GameCode.Scene {
 			get {
 				// Throws before the first LoadAsync. After a synchronous Load it still reports the
 				// last async operation.
-				return bufAsy.progress;
+				return loadOperation.progress;
 			}
 		}
 		/// <summary>
@@ -60,7 +60,7 @@ namespace GameCode.Scene {
 		/// <param name="from">上一个场景的下标</param>
 		/// <param name="to">要跳转的场景下标</param>
 		public static void LoadAsync(int from, int to) {
-			bufAsy = SceneManager.LoadSceneAsync(to);
+			loadOperation = SceneManager.LoadSceneAsync(to);
 			// from is stored as given, not read from current.
 			last = from;
 			current = to;
