@@ -82,14 +82,14 @@ namespace GameCode.Flie {
 				file.Dispose();
 			}
 			//创建文件流
-			var s = new StreamWriter(rootPath + fileName);
+			var writer = new StreamWriter(rootPath + fileName);
 			// StreamWriter replaces the whole file with this text.
 			string dataJson = JsonUtility.ToJson(json);
 			//写入游戏数据
-			s.Write(dataJson);
-			s.Flush();
-			s.Close();
-			s.Dispose();
+			writer.Write(dataJson);
+			writer.Flush();
+			writer.Close();
+			writer.Dispose();
 		}
 
 		/// <summary>
@@ -116,22 +116,22 @@ namespace GameCode.Flie {
 				file.Close();
 			}
 			//创建文件流
-			var s = new StreamReader(rootPath + fileName);
-			string dataJson = s.ReadToEnd();
-			s.Close();
-			s.Dispose();
-			GlobalJson _json;
+			var reader = new StreamReader(rootPath + fileName);
+			string dataJson = reader.ReadToEnd();
+			reader.Close();
+			reader.Dispose();
+			GlobalJson loaded;
 
 			try {
 				//加载游戏数据到json数据实例中
-				_json = JsonUtility.FromJson<GlobalJson>(dataJson);
+				loaded = JsonUtility.FromJson<GlobalJson>(dataJson);
 				//判断加载的游戏数据是否为标准
-				if (_json.Values.Length != jsonLength) {
+				if (loaded.Values.Length != jsonLength) {
 					// On a length mismatch, FileError fires but the loaded data is still returned.
 					if (FileError != null)
 						FileError();
 				}
-				json = _json;
+				json = loaded;
 			} catch {
 				//加载的json数据异常
 				if (FileError != null)
