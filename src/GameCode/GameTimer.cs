@@ -138,13 +138,13 @@ namespace GameCode {
 				m_GameTimerDic = new Dictionary<string, GameTimer>();
 			}
 			if (!m_GameTimerDic.ContainsKey(mark)) {
-				GameObject _timer = new GameObject(mark + "(timer)");
+				GameObject timerObject = new GameObject(mark + "(timer)");
 				if (m_timerRoot == null) {
 					// Created on first use. Every timer object is parented under it.
 					m_timerRoot = new GameObject("TimerRoot").transform;
 				}
-				_timer.transform.parent = m_timerRoot;
-				GameTimer t = _timer.AddComponent<GameTimer>();
+				timerObject.transform.parent = m_timerRoot;
+				GameTimer t = timerObject.AddComponent<GameTimer>();
 				t.TimerInit(time, loop, ignoreTimeScale, autoStart, loopCount, func);
 				t.mark = mark;
 				if (mark != "none")
@@ -215,12 +215,12 @@ namespace GameCode {
 		/// <summary>
 		/// With autoStart false, Update does nothing until Begin is called.
 		/// </summary>
-		private void TimerInit(float time, bool isloop, bool timescale, bool autoStart, int loopc, Action func) {
+		private void TimerInit(float time, bool isLoop, bool ignoreScale, bool autoStart, int loops, Action func) {
 			maxTime = time;
 			currentTime = 0;
-			loop = isloop;
-			loopCount = loopc;
-			ignoreTimeScale = timescale;
+			loop = isLoop;
+			loopCount = loops;
+			ignoreTimeScale = ignoreScale;
 			CallBack = func;
 			isOpen = autoStart;
 			isPause = false;
