@@ -88,9 +88,9 @@ namespace GameCode.Audio
         public AudioClip CurrentClip { get { return currentClip; } }
         public STATUS CurrentStatus { get { return currentStatus; } }
 
-        public void Init(AudioSource src, float gv)
+        public void Init(AudioSource src, float volume)
         {
-            globalVolume = gv;
+            globalVolume = volume;
             source = src;
             currentStatus = STATUS.STOP;
         }
@@ -391,10 +391,10 @@ namespace GameCode.Audio
         /// <summary>
         /// 设置播放速度
         /// </summary>
-        /// <param name="su"></param>
-        public void SetPlaySpeed(float su)
+        /// <param name="pitch"></param>
+        public void SetPlaySpeed(float pitch)
         {
-            source.pitch = su;
+            source.pitch = pitch;
         }
     }
 }
