@@ -281,13 +281,13 @@ namespace GameCode.Common {
 			/// <summary>
 			/// 计时器减少计时方法
 			/// </summary>
-			/// <param name="m">Time.deltaTime</param>
+			/// <param name="deltaTime">Time.deltaTime</param>
 			/// <returns></returns>
-			public bool MinTime(float m) {
+			public bool MinTime(float deltaTime) {
 				// A timer whose count is already 0 or less never fires and never returns true, so
 				// it stays in its slot.
 				if (time > 0) {
-					time -= m;
+					time -= deltaTime;
 					if(time <= 0) {
 						if (isLoop) {
 							// Restarts at maxTime and drops the overshoot. For example, maxTime 1,
