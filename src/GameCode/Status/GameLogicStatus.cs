@@ -22,10 +22,10 @@ namespace GameCode.Status {
 		/// 创建绑定游戏逻辑的状态
 		/// </summary>
 		/// <param name="name">游戏状态名称</param>
-		/// <param name="l">所属的游戏逻辑</param>
-		public GameLogicStatus(string name, T l) : base(name) {
+		/// <param name="owner">所属的游戏逻辑</param>
+		public GameLogicStatus(string name, T owner) : base(name) {
 			// Every method below forwards to this logic, so it must not be null.
-			currentLogic = l;
+			currentLogic = owner;
 		}
 
 		/// <summary>
