@@ -42,10 +42,10 @@ namespace TG
                 Debug.Log("插屏视频名字 :: " + name);
             };
             
-            TGSDK.AdShowFailedCallback = (name, msg,err) =>
+            TGSDK.AdShowFailedCallback = (scene, msg,err) =>
             {
                 TGSDK.CloseBanner(BannerADScene);
-                if (!name.Equals(BannerADScene))
+                if (!scene.Equals(BannerADScene))
                 {
                     ShowBannerAD();
                 }
