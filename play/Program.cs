@@ -91,9 +91,9 @@ internal static class Program
             case "click":
                 Vector3 p = new Vector3(Num(w[1]), Num(w[2]), 0f);
                 Input.SetMouse(p, true);
-                bool go = Frame();
+                bool running = Frame();
                 Input.SetMouse(p, false);
-                return go;
+                return running;
             case "drag":
                 Vector3 from = new Vector3(Num(w[1]), Num(w[2]), 0f);
                 Vector3 to = new Vector3(Num(w[3]), Num(w[4]), 0f);
@@ -103,9 +103,9 @@ internal static class Program
                     return false;
                 }
                 Input.SetMouse(to, true);
-                go = Frame();
+                running = Frame();
                 Input.SetMouse(to, false);
-                return go;
+                return running;
             case "key":
                 KeyCode key;
                 // TryParse also takes numbers: only names of defined keys count.
