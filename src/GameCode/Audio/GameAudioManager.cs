@@ -195,17 +195,16 @@ namespace GameCode.Audio
             var chan = go.AddComponent<GameAudioChannel>();
             chan.Init(source, globalVolume);
 
-            var audio_clip = clip;
-            if (audio_clip == null)
+            if (clip == null)
             {
                 Debug.Log("No this audio clip: " + clip);
                 Object.Destroy(go);
                 return;
             }
 
-            chan.Play(audio_clip, true, volume, delay, false);
+            chan.Play(clip, true, volume, delay, false);
 
-            Object.Destroy(go, delay + audio_clip.length + 1f);
+            Object.Destroy(go, delay + clip.length + 1f);
         }
 
         //暂停播放
