@@ -84,9 +84,8 @@ namespace GameCode.Flie {
 			//创建文件流
 			var writer = new StreamWriter(rootPath + fileName);
 			// StreamWriter replaces the whole file with this text.
-			string dataJson = JsonUtility.ToJson(json);
 			//写入游戏数据
-			writer.Write(dataJson);
+			writer.Write(JsonUtility.ToJson(json));
 			writer.Flush();
 			writer.Close();
 			writer.Dispose();
