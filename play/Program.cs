@@ -3,13 +3,14 @@ using System.Globalization;
 using System.IO;
 using System.Reflection;
 using System.Text;
+using GameScript;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 /// <summary>
-/// The start: does what the editor's play mode does. Loads scene 0, runs frames of 1/60 s and
-/// feeds the mouse and keys from commands read on standard input, one a line (see README).
+/// The start: does what the editor's play mode does. Loads GameConst.SCENE_LOADING, runs frames of
+/// 1/60 s and feeds the mouse and keys from commands read on standard input, one a line (see README).
 /// </summary>
 internal static class Program
 {
@@ -39,7 +40,7 @@ internal static class Program
         Engine.DataPath = Path.GetFullPath(data);
         Application.platform = (RuntimePlatform)Enum.Parse(typeof(RuntimePlatform), platform, true);
         Scenes.Register();
-        SceneManager.LoadScene(0);
+        SceneManager.LoadScene(GameConst.SCENE_LOADING);
 
         if (Frame())
         {
