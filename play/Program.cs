@@ -3,13 +3,14 @@ using System.Globalization;
 using System.IO;
 using System.Reflection;
 using System.Text;
+using GameScript;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 /// <summary>
-/// The start: does what the editor's play mode does. Loads scene 0, runs frames of 1/60 s and
-/// feeds the mouse and keys from commands read on standard input, one a line (see README).
+/// The start: does what the editor's play mode does. Loads GameConst.SCENE_LOADING, runs frames of
+/// 1/60 s and feeds the mouse and keys from commands read on standard input, one a line (see README).
 /// </summary>
 internal static class Program
 {
@@ -39,7 +40,7 @@ internal static class Program
         Engine.DataPath = Path.GetFullPath(data);
         Application.platform = (RuntimePlatform)Enum.Parse(typeof(RuntimePlatform), platform, true);
         Scenes.Register();
-        SceneManager.LoadScene(0);
+        SceneManager.LoadScene(GameConst.SCENE_LOADING);
 
         if (Frame())
         {
@@ -91,9 +92,9 @@ internal static class Program
             case "click":
                 Vector3 p = new Vector3(Num(w[1]), Num(w[2]), 0f);
                 Input.SetMouse(p, true);
-                bool go = Frame();
+                bool running = Frame();
                 Input.SetMouse(p, false);
-                return go;
+                return running;
             case "drag":
                 Vector3 from = new Vector3(Num(w[1]), Num(w[2]), 0f);
                 Vector3 to = new Vector3(Num(w[3]), Num(w[4]), 0f);
@@ -103,9 +104,9 @@ internal static class Program
                     return false;
                 }
                 Input.SetMouse(to, true);
-                go = Frame();
+                running = Frame();
                 Input.SetMouse(to, false);
-                return go;
+                return running;
             case "key":
                 KeyCode key;
                 // TryParse also takes numbers: only names of defined keys count.
