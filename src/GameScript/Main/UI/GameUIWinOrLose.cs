@@ -34,7 +34,7 @@ namespace GameScript.Main.UI
         /// </summary>
         public void OpenWin()
         {
-            GameMonoSingleton<Global.GlobalESCController>.Instance.SetOnEscControl(GlobalESCController.NULL);
+            GameMonoSingleton<GlobalESCController>.Instance.SetOnEscControl(GlobalESCController.NULL);
             GameMonoSingleton<PlayerControl>.Instance.SetCanInput(false);
             Btn.gameObject.SetActive(false);
             Bg.gameObject.SetActive(true);
